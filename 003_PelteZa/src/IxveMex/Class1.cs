@@ -1,0 +1,6 @@
+namespace IxveMex
+{
+    public class Class1
+    {
+    }
+}
