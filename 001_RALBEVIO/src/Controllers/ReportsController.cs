@@ -7,7 +7,6 @@ using System.Web.Http;
 using Telerik.Reporting;
 using Telerik.Reporting.Cache;
 using Telerik.Reporting.Cache.File;
-using Telerik.Reporting.Cache.Interfaces;
 using Telerik.Reporting.Services;
 using Telerik.Reporting.Services.Engine;
 using Telerik.Reporting.Services.WebApi;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Data;
-using System.Web;
 using System.Web.Hosting;
 using System.Web.Mvc;
 using MineRo.Utility;

@@ -1,0 +1,6 @@
+namespace MineRo.Model
+{
+    public class MColumn
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace MineRo.Print
+{
+    public class PrintDataGroup
+    {
+    }
+}

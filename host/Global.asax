@@ -1,0 +1,1 @@
+<%@ Application Inherits="Host.Global" Language="C#" %>

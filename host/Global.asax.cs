@@ -1,0 +1,35 @@
+// The example host: the part of the shell web application that loads the areas and the report service.
+// Session_Start is a sign-in stand-in: it builds the signed-in context from the appSettings keys that start with "#".
+using System;
+using System.Configuration;
+using System.Web;
+using System.Web.Http;
+using System.Web.Mvc;
+using System.Web.Routing;
+using MineRo.Utility;
+
+namespace Host
+{
+    public class Global : HttpApplication
+    {
+        protected void Application_Start()
+        {
+            MineRo.ConnectionInfo.Get().SetAttributes(ConfigurationManager.AppSettings["oracleConnectionString"]);
+            RouteTable.Routes.IgnoreRoute("{resource}.svc/{*pathInfo}");
+            GlobalConfiguration.Configuration.Routes.MapHttpRoute("Reports", "api/reports/{action}/{id}",
+                new { controller = "Reports", id = RouteParameter.Optional });
+            AreaRegistration.RegisterAllAreas();
+        }
+
+        protected void Session_Start()
+        {
+            Ctx ctx = new Ctx();
+            foreach (string key in ConfigurationManager.AppSettings.AllKeys)
+            {
+                if (key.StartsWith("#"))
+                    ctx.SetContext(key, ConfigurationManager.AppSettings[key]);
+            }
+            Session["ctx"] = ctx;
+        }
+    }
+}
