@@ -15,7 +15,7 @@ start_db() {
         || runuser -u postgres -- psql -qc "CREATE ROLE enterprise LOGIN PASSWORD 'enterprise'"
     runuser -u postgres -- psql -tAc "SELECT 1 FROM pg_database WHERE datname='enterprise'" | grep -q 1 \
         || runuser -u postgres -- createdb -O enterprise enterprise
-    PGPASSWORD=enterprise psql -q -h 127.0.0.1 -U enterprise -d enterprise -v ON_ERROR_STOP=1 -f "$ROOT/MineRo/schema.sql"
+    PGPASSWORD=enterprise PGOPTIONS='-c client_min_messages=warning' psql -q -h 127.0.0.1 -U enterprise -d enterprise -v ON_ERROR_STOP=1 -f "$ROOT/MineRo/schema.sql"
 }
 
 build() {
@@ -44,9 +44,8 @@ start_site() {
 }
 
 stop_site() {
-    [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
-    [ -f "$RUN/fastcgi.pid" ] && pkill -P "$(cat "$RUN/fastcgi.pid")" 2>/dev/null; kill "$(cat "$RUN/fastcgi.pid")" 2>/dev/null || true
-    pkill -f "fastcgi-mono-server4.exe /applications=/:$SITE" 2>/dev/null || true
+    kill "$(cat "$RUN/nginx.pid" 2>/dev/null)" 2>/dev/null || true
+    kill "$(cat "$RUN/fastcgi.pid" 2>/dev/null)" 2>/dev/null || true
 }
 
 case "$1" in
@@ -65,6 +64,7 @@ case "$1" in
         start_db
         build
         trap stop_site EXIT
+        trap "exit 130" INT TERM
         start_site
         echo "Site on http://127.0.0.1:8080/ - Ctrl+C stops it"
         wait

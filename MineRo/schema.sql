@@ -157,12 +157,53 @@ CREATE TABLE IF NOT EXISTS AD_ReportTable (
 );
 
 CREATE TABLE IF NOT EXISTS AD_ReportItem (
+    AD_ReportItem_ID INTEGER,
     AD_ReportTable_ID INTEGER,
     AD_Column_ID INTEGER,
     Name VARCHAR(60),
+    PrintText VARCHAR(2000),
     SortNo INTEGER,
     IsOrderBy CHAR(1),
     IsAscending CHAR(1),
     IsGroupBy CHAR(1),
+    ShowAsHeader CHAR(1),
+    MoveToNextColumn CHAR(1),
+    DoNotRepeat CHAR(1),
+    FormatType CHAR(1),
+    IsSummarized CHAR(1),
+    IsCounted CHAR(1),
+    IsAveraged CHAR(1),
+    IsMinCalc CHAR(1),
+    IsMaxCalc CHAR(1),
+    IsVariance CHAR(1),
+    IsDeviationCalc CHAR(1),
     IsActive CHAR(1) DEFAULT 'Y'
 );
+
+CREATE TABLE IF NOT EXISTS AD_ReportItem_Trl (
+    AD_ReportItem_ID INTEGER,
+    AD_Language VARCHAR(6),
+    PrintText VARCHAR(2000)
+);
+
+-- Financial report rows read by PelteZa.Classes.FinancialReportCtl: one row per report line (and detail) of a run.
+CREATE TABLE IF NOT EXISTS T_Report (
+    AD_PInstance_ID INTEGER,
+    PA_ReportLine_ID INTEGER,
+    Name VARCHAR(60),
+    Description VARCHAR(255),
+    Col_0 NUMERIC,
+    Col_1 NUMERIC,
+    Col_2 NUMERIC,
+    Col_3 NUMERIC
+);
+
+CREATE TABLE IF NOT EXISTS PA_ReportLine (
+    PA_ReportLine_ID INTEGER PRIMARY KEY,
+    PA_Report_ID INTEGER,
+    SeqNo INTEGER
+);
+
+-- The code's SQL compares Upper(column) with a text for parameter columns of any type (Upper(C_BPartner_ID) = Upper('5')):
+-- PostgreSQL has Upper for text only, so numbers get one too.
+CREATE OR REPLACE FUNCTION Upper(NUMERIC) RETURNS TEXT AS 'SELECT $1::TEXT' LANGUAGE SQL IMMUTABLE;

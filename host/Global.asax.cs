@@ -1,9 +1,11 @@
 // The example host: the part of the shell web application that loads the areas and the report service.
 // Session_Start is a sign-in stand-in: it builds the signed-in context from the appSettings keys that start with "#".
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Web;
 using System.Web.Http;
+using System.Web.Http.Dispatcher;
 using System.Web.Mvc;
 using System.Web.Routing;
 using MineRo.Utility;
@@ -18,6 +20,7 @@ namespace Host
             RouteTable.Routes.IgnoreRoute("{resource}.svc/{*pathInfo}");
             GlobalConfiguration.Configuration.Routes.MapHttpRoute("Reports", "api/reports/{action}/{id}",
                 new { controller = "Reports", id = RouteParameter.Optional });
+            GlobalConfiguration.Configuration.Services.Replace(typeof(IHttpControllerTypeResolver), new ApiControllerTypes());
             AreaRegistration.RegisterAllAreas();
         }
 
@@ -30,6 +33,18 @@ namespace Host
                     ctx.SetContext(key, ConfigurationManager.AppSettings[key]);
             }
             Session["ctx"] = ctx;
+        }
+
+        /// <summary>
+        /// Web API would look for controllers in the types of every loaded assembly, and FentaDex's composer types derive
+        /// from WPF types that Mono lacks, so the host names its one API controller.
+        /// </summary>
+        private class ApiControllerTypes : IHttpControllerTypeResolver
+        {
+            public ICollection<Type> GetControllerTypes(IAssembliesResolver assembliesResolver)
+            {
+                return new Type[] { typeof(RALBEVIO.Controllers.ReportsController) };
+            }
         }
     }
 }

@@ -10,7 +10,6 @@ using MineRo.Classes;
 using MineRo.Utility;
 using System.IO;
 using System.Data;
-using MineRo.Distribution;
 using IxveMex.DataContracts;
 
 namespace IxveMex.FentaDex

@@ -10,7 +10,6 @@ using MineRo.Logging;
 using MineRo.DataBase;
 using MineRo.Print;
 using MineRo.Classes;
-using MineRo.Common;
 using MineRo.Utility;
 
 
@@ -584,7 +583,7 @@ namespace MineRo.ReportComposer
             // Removes exactly one trailing comma, e.g. "T.A,T.B," becomes "T.A,T.B".
             if (sb.ToString().Trim().EndsWith(","))
             {
-                sb.Remove(sb.Length - 1, (sb.Length - (sb.Length - 1)));
+                sb.Remove(sb.ToString().LastIndexOf(','), 1);
             }
             return sb.ToString();
         }
@@ -872,7 +871,7 @@ namespace MineRo.ReportComposer
                 }
                 else
                 {
-                    sqlWhere[tablename] = " AND Child." + tablename + "_ID IN ( " + pquery + sqlWhere[PTableName] + ")";
+                    sqlWhere[tablename] = " AND Child." + tablename + "_ID IN ( " + pquery + sqlWhere[PTableName].Replace("Child", tablename) + ")";
                 }
 
 

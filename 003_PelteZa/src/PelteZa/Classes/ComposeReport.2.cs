@@ -12,7 +12,6 @@ using Telerik.Windows.Documents.Model;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Documents.Layout;
 
-using Telerik.Windows.Documents.FormatProviders;
 using Telerik.Windows.Documents.FormatProviders.Xaml;
 using Telerik.Windows.Documents.FormatProviders.Pdf;
 
@@ -20,16 +19,12 @@ using IxveMex.DataContracts;
 using System.Threading;
 using System.Globalization;
 using System.Windows;
-using PelteZa.PelteZaService;
-using Telerik.Windows.Documents.FormatProviders.OpenXml.Docx;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using MineRo.Logging;
 using MineRo.Utility;
-using ModelLibrary.Classes;
 using MineRo.Print;
 using MineRo.Model;
-using MineRo.JSONtoC_Sharp;
 /// <summary>
 /// serverside class for generating report
 /// </summary>

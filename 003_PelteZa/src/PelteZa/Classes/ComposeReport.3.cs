@@ -18,24 +18,15 @@ using System.Web.Hosting;
 using MineRo.Utility;
 using System.Data;
 using MineRo.SqlExec;
-using MineRo.Common;
 using MineRo.ProcessEngine;
-using MineRo.EConnection;
 using MineRo.Login;
 using MineRo.Classes;
 using MineRo.Print;
-using MineRo.Print.ReportFormat.Tabular;
 using Telerik.Windows.Documents.FormatProviders.Xaml;
-using Telerik.Windows.Documents.FormatProviders.OpenXml.Docx;
 using System.Net.Mail;
-using MineRo.Report;
 using System.Diagnostics.Tracing;
 using System.Data.OleDb;
-using MineRo.Framework;
-using VIS.Helpers;
 
-using MineRo.WF;
-using VIS.Classes;
 
 namespace PelteZa.Classes
 {

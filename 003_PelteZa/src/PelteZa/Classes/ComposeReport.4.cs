@@ -13,11 +13,9 @@ using System.Windows.Media;
 using System.Text;
 using System.Windows;
 using MineRo.Model;
-using MineRo.Process;
 using MineRo.Print;
 using MineRo.SqlExec;
 using Telerik.Windows.Documents.FormatProviders.Pdf;
-using MineRo.Common;
 using MineRo.ProcessEngine;
 
 namespace PelteZa.Classes

@@ -11,16 +11,12 @@ using MineRo.Utility;
 using Telerik.Windows.Documents.Layout;
 using System.Windows;
 using System.Windows.Resources;
-using Telerik.Windows.Documents.FormatProviders.OpenXml;
 using System.Linq;
 using MineRo.Classes;
 using Telerik.Windows.Documents.FormatProviders.Xaml;
 using System.Windows.Media;
-using MineRo.Common;
 using System.ServiceModel;
-using ModelLibrary.Classes;
 using MineRo.DataBase;
-using Telerik.Windows.Documents.Model.Styles;
 using System.ServiceModel.Channels;
 
 namespace PelteZa.Classes

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using IxveMex.DataContracts;
-using ModelLib;
 using System.Text;
 using Telerik.Windows.Documents.Model;
 using System.Web;
@@ -13,8 +12,6 @@ using System.Linq;
 using MineRo.Logging;
 using System.Windows;
 using Telerik.Windows.Documents.FormatProviders.Pdf;
-using Telerik.Windows.Documents.FormatProviders.OpenXml.Docx;
-using Telerik.Windows.Documents.FormatProviders.Rtf;
 
 namespace PelteZa.Classes
 {

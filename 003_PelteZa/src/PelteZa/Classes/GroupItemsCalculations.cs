@@ -477,14 +477,14 @@ namespace PelteZa.Classes
                         // Get printfunc object from dict and update the variance
                         PrintDataFunction printData = dctColValues[columnName];
 
-                        // The stored result is SumOfSquares minus Sum squared divided by Count.
-                        // For values 2 and 4: 20 − 36/2 = 2. If Count is still 0, Decimal.Divide
-                        // throws DivideByZeroException.
+                        // The stored result is SumOfSquares minus Sum squared divided by Count, all
+                        // divided by Count. For values 2 and 4: (20 − 36/2) / 2 = 1. If Count is
+                        // still 0, Decimal.Divide throws DivideByZeroException.
                         Decimal sumTotal = Decimal.Multiply(printData.Sum, printData.Sum);
                         sumTotal = Decimal.Divide(sumTotal, printData.Count);
                         // The result is formatted with "N" and parsed back, so it is cut to the
                         // culture's default decimal digits.
-                        printData.Variance = Convert.ToDecimal(Decimal.Subtract(printData.SumOfSquares, sumTotal).ToString("N", CultureInfo.CurrentCulture.NumberFormat));
+                        printData.Variance = Convert.ToDecimal(Decimal.Divide(Decimal.Subtract(printData.SumOfSquares, sumTotal), printData.Count).ToString("N", CultureInfo.CurrentCulture.NumberFormat));
                     }
                 }
             }

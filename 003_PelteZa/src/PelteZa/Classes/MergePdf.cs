@@ -68,7 +68,7 @@ namespace PelteZa.Classes
                 // Close runs even after a failure, ending the PDF written to output.
                 document.Close();
             }
-            return output.GetBuffer();
+            return output.ToArray();
         }
     }
 }

@@ -7,15 +7,10 @@ using System.Linq.Expressions;
 using System.Xml.Linq;
 using System.Drawing;
 using MineRo.SqlExec;
-using MineRo.Process;
 using MineRo.DataBase;
-using Telerik.Windows.Documents.FormatProviders;
 using Telerik.Windows.Documents;
 using MineRo.Model;
 
-using Telerik.Windows.Documents.FormatProviders.Html;
-using MineRo.DTD;
-using Telerik.Windows.Documents.FormatProviders.Txt;
 
 using Telerik.Windows.Documents.Model;
 
@@ -24,20 +19,15 @@ using Telerik.Windows.Documents.FormatProviders.Pdf;
 
 
 
-using Telerik.Windows.Documents.FormatProviders.OpenXml.Docx;
 using Telerik.Windows.Documents.Layout;
-using Telerik.Windows.Documents.UI;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.DocumentStructure;
-using Telerik.Windows.Documents.Model.ContentLayout;
 
 
 
-using Telerik.Windows.Documents.FormatProviders.OpenXml;
 using System.Dynamic;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.DocumentStructure;
-using Telerik.Windows.Documents.Model.ContentLayout;
 
 
 namespace PelteZa.Classes

@@ -1,0 +1,112 @@
+using System.Data;
+using System.Data.SqlClient;
+using System.IO;
+using System.Web.Hosting;
+using IxveMex.DataContracts;
+using MineRo.Classes;
+using MineRo.DataBase;
+using MineRo.ReportComposer;
+using MineRo.Utility;
+
+namespace PelteZa.Classes
+{
+    /// <summary>
+    /// Runs a report process instance: its data set through ReportComposerCtl, then the report composed from it.
+    /// </summary>
+    public class ReportFromatWrapper
+    {
+        private Ctx _ctx = null;
+        private ReportInfo _pi = null;
+        private bool _saveAll = false;
+        private DataSet _ds = null;
+        private int _totalRecords = 0;
+
+        public bool PrintAllPages
+        {
+            get { return _pi.PrintAllPages; }
+            set { _pi.PrintAllPages = value; }
+        }
+
+        public bool IsCsv { get; set; }
+
+        public ReportFromatWrapper(Ctx ctx, string name, int AD_Process_ID, int AD_Table_ID, int Record_ID, int pageNumber, int page_Size, int AD_PInstance_ID)
+            : this(ctx, name, AD_Process_ID, AD_Table_ID, Record_ID, pageNumber, page_Size, AD_PInstance_ID, false)
+        {
+        }
+
+        public ReportFromatWrapper(Ctx ctx, string name, int AD_Process_ID, int AD_Table_ID, int Record_ID, int pageNumber, int page_Size, int AD_PInstance_ID, bool saveAll)
+        {
+            _ctx = ctx;
+            _saveAll = saveAll;
+            _pi = new ReportInfo(name, AD_Process_ID, AD_Table_ID, Record_ID, AD_PInstance_ID, pageNumber, page_Size, ctx.GetAD_Client_ID());
+        }
+
+        public void Init(bool isDirectPrint)
+        {
+            _ds = new ReportComposerCtl().Process(_pi, _ctx, out _totalRecords);
+        }
+
+        public DataSet Inits(bool isDirectPrint, out int totalRecords)
+        {
+            Init(isDirectPrint);
+            totalRecords = _totalRecords;
+            return _ds;
+        }
+
+        public ReportData GetReportData()
+        {
+            ComposeReport composer = new ComposeReport();
+            composer.IsCsv = IsCsv;
+            composer.SaveALL = _saveAll;
+            composer.PrintAllPages = PrintAllPages;
+            return composer.GetReport(GetReportFormat_ID(), _ds, _ctx, _pi);
+        }
+
+        /// <summary>
+        /// Saves the bytes as TempDownload\temp_N.pdf under the site and returns that path from TempDownload on.
+        /// </summary>
+        public string GetReportFilePath(bool isPdf, ref byte[] bytes)
+        {
+            string filePath = HostingEnvironment.ApplicationPhysicalPath + "TempDownload";
+            if (!Directory.Exists(filePath))
+                Directory.CreateDirectory(filePath);
+            string path = filePath + @"\temp_" + CommonFunctions.CurrentTimeMillis() + ".pdf";
+            File.WriteAllBytes(path, bytes);
+            return path.Substring(path.IndexOf("TempDownload"));
+        }
+
+        /// <summary>
+        /// The format ReportComposerCtl.Process reported with: the process's own, or the one of the record's
+        /// document type when the context asks for it.
+        /// </summary>
+        private int GetReportFormat_ID()
+        {
+            int AD_ReportFormat_ID = Util.GetValueOfInt(DB.ExecuteScalar("SELECT AD_ReportFormat_ID FROM AD_Process WHERE AD_Process_ID=@processid",
+                new SqlParameter[] { new SqlParameter("@processid", _pi.GetAD_Process_ID()) }, null));
+            if (_ctx.GetContext("FetchingDocReport") == "N")
+            {
+                try
+                {
+                    string tableName = Util.GetValueOfString(DB.ExecuteScalar("SELECT TableName FROM AD_Table WHERE AD_Table_ID=@tableid",
+                        new SqlParameter[] { new SqlParameter("@tableid", _pi.GetTable_ID()) }, null));
+                    foreach (string column in new string[] { "C_DocTypeTarget_ID", "C_DocType_ID" })
+                    {
+                        SqlParameter[] param = new SqlParameter[] { new SqlParameter("@tableid", _pi.GetTable_ID()), new SqlParameter("@columnname", column) };
+                        if (Util.GetValueOfInt(DB.ExecuteScalar("SELECT COUNT(*) FROM AD_Column WHERE AD_Table_ID=@tableid AND ColumnName=@columnname", param, null)) > 0)
+                        {
+                            int C_DocType_ID = Util.GetValueOfInt(DB.ExecuteScalar("SELECT " + column + " FROM " + tableName + " WHERE " + tableName + "_ID=@recordid",
+                                new SqlParameter[] { new SqlParameter("@recordid", _pi.GetRecord_ID()) }, null));
+                            int docFormat_ID = Util.GetValueOfInt(DB.ExecuteScalar("SELECT AD_ReportFormat_ID FROM C_DocType WHERE C_DocType_ID=@doctypeid",
+                                new SqlParameter[] { new SqlParameter("@doctypeid", C_DocType_ID) }, null));
+                            if (docFormat_ID > 0)
+                                AD_ReportFormat_ID = docFormat_ID;
+                            break;
+                        }
+                    }
+                }
+                catch { }
+            }
+            return AD_ReportFormat_ID;
+        }
+    }
+}
