@@ -26,7 +26,6 @@ namespace MineRo.Model
                 _AD_Client_ID = Util.GetValueOfInt(ds.Tables[0].Rows[0]["AD_Client_ID"]);
                 _isAccessAllOrgs = "Y".Equals(Util.GetValueOfString(ds.Tables[0].Rows[0]["IsAccessAllOrgs"]));
             }
-            param = new SqlParameter[] { new SqlParameter("@roleid", AD_Role_ID) };
             ds = DB.ExecuteDataset("SELECT AD_Org_ID FROM AD_Role_OrgAccess WHERE AD_Role_ID=@roleid AND IsActive='Y'", param);
             if (ds != null)
             {

@@ -132,6 +132,7 @@ namespace MineRo.ReportComposer
                 _pi.SetSummary(Msg.GetMsg(_ctx, "ProcessNoProcedure") + " " + e.Message, true);
                 Unlock();
             }
+            _pi.SetAD_ReportFormat_ID(AD_ReportFormat_ID);
 
             if (procedureName == null)
                 procedureName = "";

@@ -15,6 +15,7 @@ namespace MineRo.ReportComposer
         private int _pageNumber = 0;
         private int _pageSize = 0;
         private string _recIds = null;
+        private int _AD_ReportFormat_ID = 0;
 
         public bool PrintAllPages { get; set; }
 
@@ -49,6 +50,19 @@ namespace MineRo.ReportComposer
         public string GetRecIds()
         {
             return _recIds;
+        }
+
+        /// <summary>
+        /// The report format ReportComposerCtl.Process chose: the process's own, or the one of the record's document type.
+        /// </summary>
+        public void SetAD_ReportFormat_ID(int AD_ReportFormat_ID)
+        {
+            _AD_ReportFormat_ID = AD_ReportFormat_ID;
+        }
+
+        public int GetAD_ReportFormat_ID()
+        {
+            return _AD_ReportFormat_ID;
         }
 
         public void SetTitle(string title)

@@ -1,10 +1,8 @@
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Web.Hosting;
 using IxveMex.DataContracts;
 using MineRo.Classes;
-using MineRo.DataBase;
 using MineRo.ReportComposer;
 using MineRo.Utility;
 
@@ -59,7 +57,7 @@ namespace PelteZa.Classes
             composer.IsCsv = IsCsv;
             composer.SaveALL = _saveAll;
             composer.PrintAllPages = PrintAllPages;
-            return composer.GetReport(GetReportFormat_ID(), _ds, _ctx, _pi);
+            return composer.GetReport(_pi.GetAD_ReportFormat_ID(), _ds, _ctx, _pi);
         }
 
         /// <summary>
@@ -73,40 +71,6 @@ namespace PelteZa.Classes
             string path = filePath + @"\temp_" + CommonFunctions.CurrentTimeMillis() + ".pdf";
             File.WriteAllBytes(path, bytes);
             return path.Substring(path.IndexOf("TempDownload"));
-        }
-
-        /// <summary>
-        /// The format ReportComposerCtl.Process reported with: the process's own, or the one of the record's
-        /// document type when the context asks for it.
-        /// </summary>
-        private int GetReportFormat_ID()
-        {
-            int AD_ReportFormat_ID = Util.GetValueOfInt(DB.ExecuteScalar("SELECT AD_ReportFormat_ID FROM AD_Process WHERE AD_Process_ID=@processid",
-                new SqlParameter[] { new SqlParameter("@processid", _pi.GetAD_Process_ID()) }, null));
-            if (_ctx.GetContext("FetchingDocReport") == "N")
-            {
-                try
-                {
-                    string tableName = Util.GetValueOfString(DB.ExecuteScalar("SELECT TableName FROM AD_Table WHERE AD_Table_ID=@tableid",
-                        new SqlParameter[] { new SqlParameter("@tableid", _pi.GetTable_ID()) }, null));
-                    foreach (string column in new string[] { "C_DocTypeTarget_ID", "C_DocType_ID" })
-                    {
-                        SqlParameter[] param = new SqlParameter[] { new SqlParameter("@tableid", _pi.GetTable_ID()), new SqlParameter("@columnname", column) };
-                        if (Util.GetValueOfInt(DB.ExecuteScalar("SELECT COUNT(*) FROM AD_Column WHERE AD_Table_ID=@tableid AND ColumnName=@columnname", param, null)) > 0)
-                        {
-                            int C_DocType_ID = Util.GetValueOfInt(DB.ExecuteScalar("SELECT " + column + " FROM " + tableName + " WHERE " + tableName + "_ID=@recordid",
-                                new SqlParameter[] { new SqlParameter("@recordid", _pi.GetRecord_ID()) }, null));
-                            int docFormat_ID = Util.GetValueOfInt(DB.ExecuteScalar("SELECT AD_ReportFormat_ID FROM C_DocType WHERE C_DocType_ID=@doctypeid",
-                                new SqlParameter[] { new SqlParameter("@doctypeid", C_DocType_ID) }, null));
-                            if (docFormat_ID > 0)
-                                AD_ReportFormat_ID = docFormat_ID;
-                            break;
-                        }
-                    }
-                }
-                catch { }
-            }
-            return AD_ReportFormat_ID;
         }
     }
 }
