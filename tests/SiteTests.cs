@@ -98,6 +98,11 @@ namespace Tests
 
         private static ReportData Call(bool fromClient, params string[] context)
         {
+            return Call(fromClient, 2002, 3011, 1, 10, context);
+        }
+
+        private static ReportData Call(bool fromClient, int AD_Process_ID, int AD_PInstance_ID, int Record_ID, int page_Size, params string[] context)
+        {
             Dictionary<string, string> ctx = new Dictionary<string, string> { { "#AD_Client_ID", "11" }, { "#AD_Org_ID", "0" },
                 { "#AD_Role_ID", "102" }, { "#AD_User_ID", "100" }, { "#AD_Language", "en_US" } };
             for (int i = 0; i < context.Length; i += 2)
@@ -107,8 +112,8 @@ namespace Tests
             IReportComposer service = factory.CreateChannel();
             try
             {
-                return fromClient ? service.ExecuteReportFromClient(ctx, 2002, "Order", 3011, 900, 1, 1, 10)
-                    : service.ExecuteReport(ctx, 2002, "Order", 3011, 900, 1, 1, 10);
+                return fromClient ? service.ExecuteReportFromClient(ctx, AD_Process_ID, "Order", AD_PInstance_ID, 900, Record_ID, 1, page_Size)
+                    : service.ExecuteReport(ctx, AD_Process_ID, "Order", AD_PInstance_ID, 900, Record_ID, 1, page_Size);
             }
             finally
             {
@@ -130,8 +135,19 @@ namespace Tests
         [Fact]
         public void ServiceComposedReportEndsInItsCatchAndServesOn()
         {
-            Assert.Null(Call(false).Stream);
+            ReportData data = Call(false, 2003, 3021, 0, 2);
+            Assert.Null(data.Stream);
+            Assert.Equal(3, data.TotalRecords);
             Assert.Equal(0, Call(true).TotalRecords);
+            Assert.Contains("Error in composing report", File.ReadAllText(Path.Combine(Db.Root, "site", "trace.log")));
+        }
+
+        [Fact]
+        public void SiteConnectionsAreNotLeftInATransaction()
+        {
+            Call(false);
+            Post("NORRATIX/ReportCom/ExecuteReportforCsv", "AD_Process_ID=2002&AD_PInstance_ID=3011&AD_Table_ID=900&Record_ID=1&pageNumber=1&page_Size=10&_Name=Order&saveAll=true");
+            Assert.Equal(0L, MineRo.DataBase.DB.ExecuteScalar("SELECT count(*) FROM pg_stat_activity WHERE datname = 'enterprise' AND state = 'idle in transaction'"));
         }
     }
 }

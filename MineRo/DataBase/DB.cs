@@ -26,6 +26,8 @@ namespace MineRo.DataBase
             builder.Database = info.Db_name;
             builder.Username = info.Db_uid;
             builder.Password = info.Db_pwd;
+            // The framework hands its own transactions on; an ambient System.Transactions one is not joined.
+            builder.Enlist = false;
             return new NpgsqlConnection(builder.ConnectionString);
         }
 

@@ -110,6 +110,7 @@ namespace PelteZa.Classes
             {
                 AddParameters(rchTextBox.Document);
             }
+            rchTextBox.Document.EnsureDocumentMeasuredAndArranged();
             SetRowHeights(rchTextBox, trforincrease?.Parent as Table);
             if (hasTotalPages)
             {

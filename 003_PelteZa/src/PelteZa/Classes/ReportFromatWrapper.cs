@@ -57,18 +57,20 @@ namespace PelteZa.Classes
             composer.IsCsv = IsCsv;
             composer.SaveALL = _saveAll;
             composer.PrintAllPages = PrintAllPages;
-            return composer.GetReport(_pi.GetAD_ReportFormat_ID(), _ds, _ctx, _pi);
+            ReportData data = composer.GetReport(_pi.GetAD_ReportFormat_ID(), _ds, _ctx, _pi);
+            data.TotalRecords = _totalRecords;
+            return data;
         }
 
         /// <summary>
-        /// Saves the bytes as TempDownload\temp_N.pdf under the site and returns that path from TempDownload on.
+        /// Saves the bytes as TempDownload\temp_N.pdf (temp_N.csv when isPdf is false) under the site and returns that path from TempDownload on.
         /// </summary>
         public string GetReportFilePath(bool isPdf, ref byte[] bytes)
         {
             string filePath = HostingEnvironment.ApplicationPhysicalPath + "TempDownload";
             if (!Directory.Exists(filePath))
                 Directory.CreateDirectory(filePath);
-            string path = filePath + @"\temp_" + CommonFunctions.CurrentTimeMillis() + ".pdf";
+            string path = filePath + @"\temp_" + CommonFunctions.CurrentTimeMillis() + (isPdf ? ".pdf" : ".csv");
             File.WriteAllBytes(path, bytes);
             return path.Substring(path.IndexOf("TempDownload"));
         }
