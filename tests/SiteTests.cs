@@ -15,6 +15,7 @@ namespace Tests
     {
         private const string Site = "http://127.0.0.1:8080/";
         private static readonly HttpClient client = new HttpClient();
+        private const string OrderForm = "AD_Process_ID=2002&AD_PInstance_ID=3011&AD_Table_ID=900&Record_ID=1&pageNumber=1&page_Size=10";
 
         public SiteTests()
         {
@@ -90,9 +91,8 @@ namespace Tests
         [Fact]
         public void ComposerExportsEndInTheActionsOwnCatchAndTheSiteKeepsServing()
         {
-            string form = "AD_Process_ID=2002&AD_PInstance_ID=3011&AD_Table_ID=900&Record_ID=1&pageNumber=1&page_Size=10";
-            Assert.Equal("\"\\\"\\\"\"", Post("NORRATIX/ReportCom/ExecuteReport", form + "&Name=Order&printAllPages=true"));
-            Assert.Equal("\"null\"", Post("NORRATIX/ReportCom/ExecuteReportforCsv", form + "&_Name=Order&saveAll=true"));
+            Assert.Equal("\"\\\"\\\"\"", Post("NORRATIX/ReportCom/ExecuteReport", OrderForm + "&Name=Order&printAllPages=true"));
+            Assert.Equal("\"null\"", Post("NORRATIX/ReportCom/ExecuteReportforCsv", OrderForm + "&_Name=Order&saveAll=true"));
             Assert.Contains("<h2>NORRATIX</h2>", Get("NORRATIX/ReportCom/Index"));
         }
 
@@ -146,7 +146,7 @@ namespace Tests
         public void SiteConnectionsAreNotLeftInATransaction()
         {
             Call(false);
-            Post("NORRATIX/ReportCom/ExecuteReportforCsv", "AD_Process_ID=2002&AD_PInstance_ID=3011&AD_Table_ID=900&Record_ID=1&pageNumber=1&page_Size=10&_Name=Order&saveAll=true");
+            Post("NORRATIX/ReportCom/ExecuteReportforCsv", OrderForm + "&_Name=Order&saveAll=true");
             Assert.Equal(0L, MineRo.DataBase.DB.ExecuteScalar("SELECT count(*) FROM pg_stat_activity WHERE datname = 'enterprise' AND state = 'idle in transaction'"));
         }
     }
