@@ -6,7 +6,9 @@ using System.Configuration;
 using System.Web;
 using System.Web.Http;
 using System.Web.Http.Dispatcher;
+using System.Web.Http.WebHost;
 using System.Web.Mvc;
+using System.Web.SessionState;
 using System.Web.Routing;
 using MineRo.Utility;
 
@@ -18,8 +20,8 @@ namespace Host
         {
             MineRo.ConnectionInfo.Get().SetAttributes(ConfigurationManager.AppSettings["oracleConnectionString"]);
             RouteTable.Routes.IgnoreRoute("{resource}.svc/{*pathInfo}");
-            GlobalConfiguration.Configuration.Routes.MapHttpRoute("Reports", "api/reports/{action}/{id}",
-                new { controller = "Reports", id = RouteParameter.Optional });
+            RouteTable.Routes.MapHttpRoute("Reports", "api/reports/{action}/{id}",
+                new { controller = "Reports", id = RouteParameter.Optional }).RouteHandler = new SessionRouteHandler();
             GlobalConfiguration.Configuration.Services.Replace(typeof(IHttpControllerTypeResolver), new ApiControllerTypes());
             AreaRegistration.RegisterAllAreas();
         }
@@ -33,6 +35,24 @@ namespace Host
                     ctx.SetContext(key, ConfigurationManager.AppSettings[key]);
             }
             Session["ctx"] = ctx;
+        }
+
+        /// <summary>
+        /// The report service reads the signed-in context from the session, as the pages do.
+        /// </summary>
+        private class SessionRouteHandler : IRouteHandler
+        {
+            public IHttpHandler GetHttpHandler(RequestContext requestContext)
+            {
+                return new SessionControllerHandler(requestContext.RouteData);
+            }
+        }
+
+        private class SessionControllerHandler : HttpControllerHandler, IRequiresSessionState
+        {
+            public SessionControllerHandler(RouteData routeData) : base(routeData)
+            {
+            }
         }
 
         /// <summary>

@@ -36,6 +36,10 @@ namespace Tests
             Assert.Equal(new[] { "Completed" }, Column(ds, "X_Order", "DocStatus"));
             Assert.Equal(new[] { "10", "20" }, Column(ds, "X_Line", "Line"));
             Assert.Equal(new[] { "first" }, Column(ds, "X_Detail", "Note"));
+            // C_BPartner > X_Order > X_Line: the grandchild's parent name sorts above the child's
+            ds = Run(Db.Context(), 2006, 3041, 1, out total);
+            Assert.Equal(new[] { "SO-1" }, Column(ds, "X_Order", "DocumentNo"));
+            Assert.Equal(new[] { "10", "20" }, Column(ds, "X_Line", "Line"));
         }
 
         [Fact]
@@ -85,6 +89,7 @@ namespace Tests
             int total;
             DataSet ds = Run(Db.Context(), 2004, 3031, 0, out total);
             Assert.Equal(new[] { "Assets", "Liabilities" }, Column(ds, "T_Report", "Name"));
+            Assert.Equal(2, total);
         }
 
         [Fact]

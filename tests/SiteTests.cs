@@ -63,6 +63,8 @@ namespace Tests
         [InlineData("3001_900", "(SO-1)", "(SO-2)")]
         [InlineData("3002_900", "(SO-2)", "(SO-3)")]
         [InlineData("3003_900", "(SO-3)", "(SO-1)")]
+        [InlineData("3004_900", "(SO-3)", "(SO-2)")]
+        [InlineData("3005_900", "(SO-2)", "(SO-5)")]
         public void GeneratePdfWritesTheInstancesRows(string instance, string shown, string notShown)
         {
             string path = Newtonsoft.Json.JsonConvert.DeserializeObject<string>(Newtonsoft.Json.JsonConvert.DeserializeObject<string>(Get("RALBEVIO/TelerikReport/GeneratePdf?pInstanceID=" + instance)));
@@ -75,16 +77,14 @@ namespace Tests
             Assert.Contains("(20)", text);
         }
 
-        [Theory]
-        [InlineData("3002_900_102", false)]
-        [InlineData("3002_900_103", true)]
-        public void ReportServiceAnswersThePdfWithTheRolesAccess(string id, bool allOrganizations)
+        [Fact]
+        public void ReportServiceAnswersThePdfWithTheSignedInRolesAccess()
         {
-            HttpResponseMessage response = client.GetAsync(Site + "api/reports/Document/" + id).Result;
+            HttpResponseMessage response = client.GetAsync(Site + "api/reports/Document/3002_900_103").Result;
             Assert.Equal("application/pdf", response.Content.Headers.ContentType.MediaType);
             string text = Db.PdfText(response.Content.ReadAsByteArrayAsync().Result);
             Assert.Contains("(SO-1)", text);
-            Assert.Equal(allOrganizations, text.Contains("(SO-4)"));
+            Assert.DoesNotContain("(SO-4)", text);
             Assert.DoesNotContain("(SO-5)", text);
         }
 

@@ -101,11 +101,11 @@ namespace RALBEVIO.Controllers
             {
                 for (int i = 0; i < arrPath.Length; i++)
                 {
-                    if (arrPath[0].IndexOf(":") >= 0) RptPath[i] = arrPath[i]; else RptPath[i] = basePath + @"\" + arrPath[i];
+                    if (arrPath[i].IndexOf(":") >= 0) RptPath[i] = arrPath[i]; else RptPath[i] = basePath + @"\" + arrPath[i];
                 }
             }
             reportPath = arrPath[0];
-            report = ReportPath + @"\" + reportPath;
+            report = RptPath[0];
             if (RptPath != null && RptPath.Length > 0 && System.IO.File.Exists(RptPath[0]))
             {
                 string[] arrSql = query.Split(';');
@@ -115,10 +115,10 @@ namespace RALBEVIO.Controllers
                 sql = GenerateSqlQuery(sql, pi);
 
                 MineRo.Utility.Ctx ctx = new MineRo.Utility.Ctx();
-                MineRo.Model.MRole role = MineRo.Model.MRole.Get(ctx, MineRo.Utility.Util.GetValueOfInt(inst[2]));
+                MineRo.Model.MRole role = MineRo.Model.MRole.Get(ctx, ((MineRo.Utility.Ctx)session["ctx"]).GetAD_Role_ID());
 
-                string tableName = sql.Substring(sql.ToLower().IndexOf("from") + 5);
-                tableName = tableName.Substring(0, tableName.IndexOf(' '));
+                string tableName = sql.Substring(System.Text.RegularExpressions.Regex.Match(sql, @"\bfrom\s", System.Text.RegularExpressions.RegexOptions.IgnoreCase).Index + 5);
+                tableName = tableName.Split(' ')[0];
 
                 sql = role.AddAccessSQL(sql, tableName, true, true);
                 mReport.DataSource = MineRo.DataBase.DB.ExecuteDataset(sql);

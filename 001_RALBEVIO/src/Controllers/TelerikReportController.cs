@@ -38,16 +38,16 @@ namespace RALBEVIO.Controllers
             ViewBag.instance = pInstanceID + "_" + AD_Table_ID + "_" + ctx.GetAD_Role_ID();
 
             ViewBag.windowNo = windowNo;
-            string url = Request.UrlReferrer.AbsoluteUri;
+            string url = (Request.UrlReferrer ?? new Uri(Request.Url, Url.Content("~/"))).AbsoluteUri;
             if (url.EndsWith("/"))
             {
-                ViewBag.apireport = Request.UrlReferrer.AbsoluteUri + "api/reports";
-                ViewBag.templatePath = Request.UrlReferrer.AbsoluteUri + "Areas/RALBEVIO/ReportViewer/templates/telerikReportViewerTemplate.html";
+                ViewBag.apireport = url + "api/reports";
+                ViewBag.templatePath = url + "Areas/RALBEVIO/ReportViewer/templates/telerikReportViewerTemplate.html";
             }
             else
             {
-                ViewBag.apireport = Request.UrlReferrer.AbsoluteUri + "/api/reports";
-                ViewBag.templatePath = Request.UrlReferrer.AbsoluteUri + "/Areas/RALBEVIO/ReportViewer/templates/telerikReportViewerTemplate.html";
+                ViewBag.apireport = url + "/api/reports";
+                ViewBag.templatePath = url + "/Areas/RALBEVIO/ReportViewer/templates/telerikReportViewerTemplate.html";
             } return View();
         }
 
@@ -57,6 +57,7 @@ namespace RALBEVIO.Controllers
         private string imageField = "";
         private string imagePathField = "";
         private Boolean isIncludeImage = false;
+        private System.Collections.Generic.List<System.Data.SqlClient.SqlParameter> sqlParams = new System.Collections.Generic.List<System.Data.SqlClient.SqlParameter>();
 
         /// <summary>
         /// Method Generate PDF
@@ -145,13 +146,13 @@ namespace RALBEVIO.Controllers
             {
                 for (int r = 0; r < subReps.Length; r++)
                 {
-                    if (subReps[0].IndexOf(":") < 0) subRepsPath[r] = rUrl + @"\" + subReps[r];
+                    if (subReps[r].IndexOf(":") < 0) subRepsPath[r] = rUrl + @"\" + subReps[r];
                     else subRepsPath[r] = subReps[r];
                 }
             }
             reportName = subReps[0];
             //report path
-            report = resportWebPath + @"\" + reportName;
+            report = subRepsPath[0];
             if (subRepsPath != null && subRepsPath.Length > 0)
             {
                 var mainSqlQueries = sqlQuery.Split(';');
@@ -164,14 +165,14 @@ namespace RALBEVIO.Controllers
                 Ctx ctx = new Ctx();
                 Ctx sessionCtx = Session["ctx"] as Ctx;
                 MRole role = MRole.Get(ctx, sessionCtx.GetAD_Role_ID());
-                String mTable = sqlQuery.Substring(sqlQuery.ToLower().IndexOf("from") + 5);
+                String mTable = sqlQuery.Substring(System.Text.RegularExpressions.Regex.Match(sqlQuery, @"\bfrom\s", System.Text.RegularExpressions.RegexOptions.IgnoreCase).Index + 5);
                 //Get MAster Query Table Name by using substring
-                mTable = mTable.Substring(0, mTable.IndexOf(' '));
+                mTable = mTable.Split(' ')[0];
                 //Taking one object of Role to check permission
                 //Permission will be checked at Run Time
                 sqlQuery = role.AddAccessSQL(sqlQuery, mTable, true, true);
                 //Fill Parent Dataset by using SQL
-                initialReport.DataSource = SqlHelper.ExecuteDataset(sqlQuery);
+                initialReport.DataSource = SqlHelper.ExecuteDataset(sqlQuery, sqlParams.ToArray());
                 // Get all Sub reports.
                 var subReports = initialReport.Items.Find(typeof(Telerik.Reporting.SubReport), true);
                 // Find If Sub Reports Exists.
@@ -297,7 +298,15 @@ namespace RALBEVIO.Controllers
                                 //append for multiple selection
                                 if (queryValue != null && queryValue.ToString().Contains(','))
                                 {
-                                    whereClause.Append(parameterName).Append(" IN (").Append(queryValue.ToString()).Append(")");
+                                    whereClause.Append(parameterName).Append(" IN (");
+                                    string[] values = queryValue.ToString().Split(',');
+                                    for (int v = 0; v < values.Length; v++)
+                                    {
+                                        decimal number;
+                                        whereClause.Append(v > 0 ? ",@p" : "@p").Append(sqlParams.Count);
+                                        sqlParams.Add(new System.Data.SqlClient.SqlParameter("@p" + sqlParams.Count, decimal.TryParse(values[v], System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out number) ? (object)number : values[v].Trim()));
+                                    }
+                                    whereClause.Append(")");
                                 }
                                 else
                                 {

@@ -21,9 +21,10 @@ namespace NORRATIX.Controllers
             Ctx ctx = HttpContext.Session["ctx"] as MineRo.Utility.Ctx;
             //Change the culture info for the share link purpose
             string lang = ctx.GetAD_Language().Replace("_", "-");
-            // The caller's culture is saved so it can be restored afterwards; lang turns an
+            // The caller's cultures are saved so they can be restored afterwards; lang turns an
             // AD_Language such as "en_US" into "en-US" for CultureInfo.
             System.Globalization.CultureInfo ci = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Globalization.CultureInfo uci = System.Threading.Thread.CurrentThread.CurrentUICulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(lang);
             System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(lang);
             // Any failure is swallowed, so the response then carries the empty exportPath instead
@@ -49,7 +50,7 @@ namespace NORRATIX.Controllers
             // Restoring sits after the try so it also runs after a swallowed exception, keeping
             // the user's culture off the next request served by this thread.
             System.Threading.Thread.CurrentThread.CurrentCulture = ci;
-            System.Threading.Thread.CurrentThread.CurrentUICulture = ci;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = uci;
             // The path is serialized here and Json encodes it again, so the client gets a JSON
             // string whose content is a quoted JSON string.
             return Json(JsonConvert.SerializeObject(exportPath));
@@ -65,6 +66,7 @@ namespace NORRATIX.Controllers
             //Change the culture info for the share link purpose
             string lang = ctx.GetAD_Language().Replace("_", "-");
             System.Globalization.CultureInfo ci = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Globalization.CultureInfo uci = System.Threading.Thread.CurrentThread.CurrentUICulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(lang);
             System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(lang);
             try
@@ -89,7 +91,7 @@ namespace NORRATIX.Controllers
             }
             catch { }
             System.Threading.Thread.CurrentThread.CurrentCulture = ci;
-            System.Threading.Thread.CurrentThread.CurrentUICulture = ci;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = uci;
             ((Ctx)Env.GetContext()).Clear();
 
             // reportData stays null when construction or GetReportData threw, hence the guard.

@@ -43,6 +43,7 @@ namespace IxveMex.FentaDex
                 cultureInfo = ctx.GetContext("Report_Lang").Replace("_", "-");
             }
             CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
+            CultureInfo currentUICulture = Thread.CurrentThread.CurrentUICulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo(cultureInfo);
             Thread.CurrentThread.CurrentUICulture = new CultureInfo(cultureInfo);
 
@@ -56,7 +57,7 @@ namespace IxveMex.FentaDex
 
             }
             Thread.CurrentThread.CurrentCulture = currentCulture;
-            Thread.CurrentThread.CurrentUICulture = currentCulture;
+            Thread.CurrentThread.CurrentUICulture = currentUICulture;
             return objReportData;
         }
 
@@ -84,6 +85,7 @@ namespace IxveMex.FentaDex
                 cultureInfo = ctx.GetContext("Report_Lang").Replace("_", "-");
             }
             CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
+            CultureInfo currentUICulture = Thread.CurrentThread.CurrentUICulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo(cultureInfo);
             Thread.CurrentThread.CurrentUICulture = new CultureInfo(cultureInfo);
 
@@ -105,7 +107,7 @@ namespace IxveMex.FentaDex
 
             }
             Thread.CurrentThread.CurrentCulture = currentCulture;
-            Thread.CurrentThread.CurrentUICulture = currentCulture;
+            Thread.CurrentThread.CurrentUICulture = currentUICulture;
             return objReportData;
         }
     }

@@ -73,6 +73,7 @@ namespace MineRo.ReportComposer
                     {
                         IsReport = true;
                     }
+                    IsDirectPrint = "Y".Equals(idr[5].ToString());     //IsDirectPrint
                     // A null format or workflow column reads back as an empty string, and that is
                     // mapped to 0 before it is parsed.
                     AD_ReportFormat_ID = idr[6].ToString() == "" ? 0 : Util.GetValueOfInt(idr[6].ToString());
@@ -143,6 +144,7 @@ namespace MineRo.ReportComposer
                 var retVal = new DataSet();
                 //JID_0720: To devices Financial Report on the basis of client setup
                 DataSet ds = null;
+                totalRecords = 0;
                 try
                 {
                     // The format id is joined into the text, so with id 0 the query matches no row
@@ -171,9 +173,7 @@ namespace MineRo.ReportComposer
                 }
                 else
                 {
-                    // The financial report path sets totalRecords to 0 here, which replaces the
-                    // count it returned.
-                    totalRecords = 0;
+                    // The financial report path keeps the count it returned.
                     return retVal;
                 }
                 return retVal;

@@ -188,8 +188,8 @@ namespace MineRo.ReportComposer
 
         /// <summary>
         /// Loads every active table of the report format and fetches each in turn into dsMain. Rows
-        /// are ordered by parent table name, then AD_ReportTable_ID, so the fetch order follows
-        /// that ordering.
+        /// are ordered by parent table name, then AD_ReportTable_ID, and fetched in that order
+        /// within each depth below the main table.
         /// </summary>
         private DataSet GetPrintDataInfo(Ctx ctx, ReportInfo pi, bool isGridFormat, out int totalRecords)
         {
@@ -220,9 +220,11 @@ namespace MineRo.ReportComposer
             // only while each table name appears once and the key order follows the row order.
             keys = relation.Keys.ToList<String>();
             // A child's GetData reads dsMain.Tables[PTableName] and sqlWhere[PTableName], so its
-            // parent must be fetched earlier in this loop. totalRecords is overwritten on each
+            // parent must be fetched earlier in this loop: the tables go in order of their depth
+            // below the main table, whatever their names. totalRecords is overwritten on each
             // pass and ends as the value from the last table.
-            for (int k = 0; k < relation.Count; k++)
+            Func<string, int> depth = t => { int d = 0; for (string p = relation[t]; p != "" && relation.ContainsKey(p) && d < relation.Count; p = relation[p]) d++; return d; };
+            foreach (int k in Enumerable.Range(0, relation.Count).OrderBy(i => depth(keys[i])))
             {
                 GetData(keys[k].ToString(), relation[keys[k]], _tableIDs[k], ds.Tables[0].Rows[k], pi.GetPageNumber(), pi.GetPageSize(), isGridFormat, pi, out totalRecords, pi.PrintAllPages);
             }
@@ -764,11 +766,11 @@ namespace MineRo.ReportComposer
                                 pquery = pquery + "'" + dsMain.Tables[PTableName].Rows[i][Util.GetValueOfString(dr["COLUMNNAME"])].ToString().Replace("'", "''") + "',";
                             }
                         }
-                        // Drops the last comma of the list. If the parent has no rows, this
-                        // removes the opening "(" instead.
-                        query = query.Substring(0, query.Length - 1);
+                        // Drops the last comma of the list. If the parent has no rows, the list
+                        // is NULL, which matches no row.
+                        query = query.EndsWith(",") ? query.Substring(0, query.Length - 1) : query + "NULL";
                         query += ")";
-                        pquery = pquery.Substring(0, pquery.Length - 1);
+                        pquery = pquery.EndsWith(",") ? pquery.Substring(0, pquery.Length - 1) : pquery + "NULL";
                         pquery += ")";
 
                         if (isGridFormat)
@@ -786,7 +788,7 @@ namespace MineRo.ReportComposer
                             {
                                 countQuery = countQuery + "'" + dsMain.Tables[PTableName].Rows[i][Util.GetValueOfString(dr["COLUMNNAME"])].ToString().Replace("'", "''") + "',";
                             }
-                            countQuery = countQuery.Substring(0, countQuery.Length - 1);
+                            countQuery = countQuery.EndsWith(",") ? countQuery.Substring(0, countQuery.Length - 1) : countQuery + "NULL";
                             countQuery += ")";
                         }
                     }
