@@ -11,7 +11,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The parts of the composer that run without WPF: group calculations and PDF merging.
+    /// The parts of the composer that run without WPF: group calculations, value formatting and
+    /// PDF merging.
     /// </summary>
     public class ComposerTests
     {
@@ -42,6 +43,14 @@ namespace Tests
                 Assert.Equal(1.87m, north.Deviation);
                 Assert.Equal(22m, dctGroups["All"]["Qty"].Sum);
                 Assert.Equal(10m, dctGroups["South"]["Qty"].Sum);
+
+                // A total, and a cell value, keep their fraction under a culture whose decimal
+                // separator is a comma.
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal("1.234,5", GroupItemsCalculations.GetFormatedValue(1234.5m));
+                ComposeReport composer = new ComposeReport();
+                typeof(ComposeReport).GetField("ctx", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(composer, new MineRo.Utility.Ctx());
+                Assert.Equal("1.234,50", composer.GetFormatedValue("1.234,50"));
             }
             finally
             {

@@ -51,7 +51,8 @@ namespace PelteZa.Classes
         {
             StringBuilder sbCol = new StringBuilder(strColName);
             // Each pass handles the first ● placeholder still in sbCol; the loop ends when none
-            // remain or when a matching table row has been blanked.
+            // remain or when a matching table row has been blanked. A placeholder of this table
+            // that no span holds whole is taken out of sbCol, like one of another table.
             while (sbCol.ToString().Contains("●"))
             {
                 ReportItemCalculations ric = new ReportItemCalculations();
@@ -236,6 +237,7 @@ namespace PelteZa.Classes
                             break;
                         }
                     }
+                    sbCol = sbCol.Replace(strScript, "");
                 }
                 else
                 {
@@ -555,7 +557,9 @@ namespace PelteZa.Classes
 
             string temp = val.ToString();
 
-            int index = temp.IndexOf('.');
+            // The decimal point is the current culture's decimal separator.
+            string point = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            int index = temp.IndexOf(point, StringComparison.Ordinal);
 
             // With a decimal point and any language other than it-IT or es-UY, only the integer
             // part gets group separators and the original fraction is kept. Example: "1234567.50"
@@ -567,10 +571,10 @@ namespace PelteZa.Classes
 
                 firstPart = Convert.ToDouble(firstPart).ToString("N", CultureInfo.CurrentCulture);
                 // Any decimal part that "N" formatting added to the integer part is cut off at
-                // '.', so the original fraction is not doubled.
-                if (firstPart.Contains('.'))
+                // the decimal point, so the original fraction is not doubled.
+                if (firstPart.Contains(point))
                 {
-                    firstPart = firstPart.Substring(0, firstPart.IndexOf('.'));
+                    firstPart = firstPart.Substring(0, firstPart.IndexOf(point, StringComparison.Ordinal));
                 }
 
                 // check if value is -ive
@@ -831,8 +835,9 @@ namespace PelteZa.Classes
                                 , tableLookups, spans, rowCount, ref xamlchildstringVal1, itemsVo, true);
                             }
                         }
-                        catch
+                        catch (Exception e)
                         {
+                            log.Log(Level.SEVERE, e.Message + "   Error in filling table");
                         }
                     }
                 }
@@ -906,8 +911,9 @@ namespace PelteZa.Classes
 
                 CanProceed = true;
             }
-            catch
+            catch (Exception e)
             {
+                log.Log(Level.SEVERE, e.Message + "   Error in adding grid items");
                 if (!SaveALL && !IsCsv)
                 {
                     XamlFormatProvider fmtProvider = new XamlFormatProvider();

@@ -47,9 +47,11 @@ namespace PelteZa.Classes
             // Holds the first SRNO( placeholder seen, so that ReplaceSerNo can run once after
             // every table has been processed.
             string serColName = string.Empty;
-            // Each pass handles one placeholder. Passes that match this table end by clearing
+            // Each pass handles one placeholder. Passes that fill this table end by clearing
             // colNames, and passes that do not match call ReplaceValueIfNotInTable, which is
-            // expected to remove that placeholder. If neither happens, this loop never ends.
+            // expected to remove that placeholder. A placeholder of this table whose table is not
+            // filled (no span holds it whole, or the template is not a single row) is removed
+            // from colNames, so the loop goes on with the next one.
             while (colNames.ToString().Contains("●"))
             {
                 // A new accumulator is created for each placeholder pass, so grand totals never
@@ -265,11 +267,13 @@ namespace PelteZa.Classes
                                                     // A column with no report item still receives a
                                                     // blank value so that fontSizeValues stays aligned
                                                     // with the column index. The style entries have
-                                                    // already been added for this column.
+                                                    // already been added for this column. It goes on
+                                                    // at the end-of-row step, so a last column without
+                                                    // an item still finishes the row.
                                                     if (destVO == null)
                                                     {
                                                         fontSizeValues.Add("");
-                                                        continue;
+                                                        goto endOfColumn;
                                                     }
 
                                                     object colmData = null;
@@ -681,6 +685,7 @@ namespace PelteZa.Classes
                                                 log.Log(Level.SEVERE, e.Message + "   Error in getting cell value");
                                                 AddCellValues(existingTable, col - 1, fontSizeValues, fontSize, fontFamily, fontStyle, fontWeight, textAlignment, " ");
                                             }
+                                        endOfColumn:
                                             // After the last column the finished row is added to
                                             // the table. autoNewPage is set only on the final data
                                             // row.
@@ -709,8 +714,9 @@ namespace PelteZa.Classes
                                                 }
                                             }
                                         }
-                                        catch
+                                        catch (Exception e)
                                         {
+                                            log.Log(Level.SEVERE, e.Message + "   Error in adding row");
                                         }
                                     }
                                     if (rowCount > 1 && rowCount == row)
@@ -832,9 +838,17 @@ namespace PelteZa.Classes
                                             fs = new FileStream(FILE_PATH, FileMode.Append, FileAccess.Write);
                                         }
 
+                                        // The grand totals go into the last chunk, before the
+                                        // table is reset below.
+                                        if (row == (recordCount - 1))
+                                        {
+                                            AddCalculationResult(existingTable, CurTable, reportItemCalculations, textAlignment, ds);
+                                        }
                                         StreamWriter sw = new StreamWriter(fs, UTF8Encoding.UTF8);
                                         string objGenerateCsv = "";
-                                        if (row < CSV_PAGE_SIZE)
+                                        // The first chunk (row CSV_PAGE_SIZE at most) takes every
+                                        // table of the document, later chunks only this one.
+                                        if (row <= CSV_PAGE_SIZE)
                                         {
                                             for (int t = 0; t < tables.Count; t++)
                                             {
@@ -856,8 +870,10 @@ namespace PelteZa.Classes
                                     }
                                 }
 
-                                // Grand totals are added once, after all rows, and the placeholder
-                                // list is cleared to end the outer while loop.
+                                // Grand totals are added after all rows, and the placeholder list
+                                // is cleared to end the outer while loop. With SaveALL the table
+                                // here is the reset copy, which is not written; the totals went
+                                // into the last CSV chunk.
                                 AddCalculationResult(existingTable, CurTable, reportItemCalculations, textAlignment, ds);
                                 RenameHeaders(rchTextBox, columnCount, existingTable, CurTable, ref strColName, itemsVo);
                                 colNames.Clear();
@@ -867,6 +883,7 @@ namespace PelteZa.Classes
                             break;
                         }
                     }
+                    colNames.Replace(colmName, "");
                 }
                 else
                 {

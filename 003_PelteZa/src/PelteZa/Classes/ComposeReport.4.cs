@@ -265,9 +265,9 @@ namespace PelteZa.Classes
             {
                 if (item != table)
                 {
-                    // Tables whose parent is a table are skipped so that their rows are not
-                    // counted twice.
-                    if (item.Parent.GetType() != typeof(Telerik.Windows.Documents.Model.Table))
+                    // Tables whose parent is a cell (nested tables) are skipped so that their rows
+                    // are not counted twice.
+                    if (item.Parent.GetType() != typeof(TableCell))
                     {
                         foreach (TableRow item1 in item.EnumerateChildrenOfType<TableRow>())
                         {
@@ -349,9 +349,10 @@ namespace PelteZa.Classes
             {
                 table.DeleteRow(table.Rows.ElementAt(0));
             }
-            // Exports the whole document to PDF, then deletes the table from the editor.
+            // Exports the whole document to PDF into data.Stream, then deletes the table from the
+            // editor.
             PdfFormatProvider pdfFormatProvider = new PdfFormatProvider();
-            byte[] array = pdfFormatProvider.Export(rchTextBox.Document);
+            data.Stream = pdfFormatProvider.Export(rchTextBox.Document);
             rchTextBox.DeleteTable(table);
         }
 

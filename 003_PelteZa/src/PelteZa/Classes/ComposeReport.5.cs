@@ -288,7 +288,7 @@ namespace PelteZa.Classes
                         // between the first pair.
                         string[] strchk = listspans[j].Text.Split('●');
                         listspans[j].Text = listspans[j].Text.Replace("●" + strchk[1] + "●", strmsg);
-                        strColName.Replace(listspans[j].Text, "");
+                        strColName = strColName.Replace("●" + strchk[1] + "●", "");
                     }
 
                 }
@@ -424,9 +424,9 @@ namespace PelteZa.Classes
                 List<String> lstCol = new List<String>();
                 // Gathers each distinct column referenced for this table; remaining is already
                 // advanced before the duplicate check, so skipping a repeat still moves forward.
-                while (remaining.Contains("●#" + strTblName))
+                while (remaining.Contains("●#" + strTblName + "."))
                 {
-                    remaining = remaining.Substring(remaining.IndexOf("●#" + strTblName));
+                    remaining = remaining.Substring(remaining.IndexOf("●#" + strTblName + "."));
                     remaining = remaining.Remove(0, remaining.IndexOf(".") + 1);
                     strPrtTxt = remaining.Substring(0, remaining.IndexOf("●"));
                     if (lstCol.Contains(strPrtTxt))
@@ -464,12 +464,10 @@ namespace PelteZa.Classes
                         for (int i = 0; i < lstCol.Count; i++)
                         {
                             String value = ds.Tables[0].Rows[0][lstCol[i]].ToString();
-                            // Values are inserted into raw XAML, so "&" must become "&amp;" to
-                            // keep the markup parseable.
-                            if (value.ToString().Contains("&"))
-                            {
-                                value = value.ToString().Replace("&", "&amp;");
-                            }
+                            // Values are inserted into raw XAML, so they are escaped for XML
+                            // ("&" becomes "&amp;", "<" "&lt;", and so on) to keep the markup
+                            // parseable and the value plain text.
+                            value = System.Security.SecurityElement.Escape(value);
                             xaml = xaml.Replace("●#" + strTblName + "." + lstCol[i] + "●",
                                            value);
                         }

@@ -70,17 +70,16 @@ namespace PelteZa.Classes
             // chcking info display is contain dates or not 
             if (DateTime.TryParse(infoDisplay, out outdate) && textCount <= 2)
             {
-                // The value is shifted to UTC before formatting, so the printed date can move by a
-                // day depending on the server's offset.
-                outdate = outdate.ToUniversalTime();
+                // The value is formatted as given, with no shift to UTC, so a date keeps its day
+                // whatever the server's offset.
                 String culture = ctx.GetContext("#AD_Language");
                 culture = culture.Replace("_", "-");
                 if (!string.IsNullOrEmpty(ctx.GetContext("Report_Lang")))
                 {
                     culture = ctx.GetContext("Report_Lang").Replace("_", "-");
                 }
-                infoDisplayStr = outdate.ToString();
-                // ToString uses the current culture, and the cut keeps everything before the first
+                infoDisplayStr = outdate.ToString(System.Globalization.CultureInfo.GetCultureInfo(culture));
+                // ToString uses the report culture, and the cut keeps everything before the first
                 // "12:00:00", including the trailing space.
                 if (infoDisplayStr.Contains("12:00:00"))
                 {
@@ -120,8 +119,7 @@ namespace PelteZa.Classes
                     {
                         culture = ctx.GetContext("Report_Lang").Replace("_", "-");
                     }
-                    outdate = outdate.ToUniversalTime();
-                    infoDisplayStrTo = outdate.ToString();
+                    infoDisplayStrTo = outdate.ToString(System.Globalization.CultureInfo.GetCultureInfo(culture));
                     if (infoDisplayStrTo.Contains("12:00:00"))
                     {
                         infoDisplayStrTo = infoDisplayStrTo.Substring(0, infoDisplayStrTo.IndexOf("12:00:00"));

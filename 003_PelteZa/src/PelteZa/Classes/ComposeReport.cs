@@ -207,7 +207,10 @@ namespace PelteZa.Classes
             }
             catch (Exception ex)
             {
-
+                // A failure is logged and drops the format, so GetReport returns empty data instead
+                // of a report built from part of it.
+                log.Log(Level.SEVERE, ex.Message + "   Error in loading report format");
+                this.repVo = null;
             }
         }
 
@@ -266,6 +269,11 @@ namespace PelteZa.Classes
                         builder.Append(col);
                     }
                 }
+            }
+            else
+            {
+                // A fragment without "/>" is taken as it stands.
+                builder.Append("●").Append(col);
             }
             // Drops the leading marker, cuts everything after the closing one, then puts the
             // leading marker back.

@@ -829,11 +829,21 @@ Dictionary<string, PrintDataFunction> _dct)
                 {
                     dest.Text = GetFormatedValue(printData.Variance);
                     printData.Variance = 0;
+                    // Variance is worked out from these, which are reset as well, whether their
+                    // own rows are shown or not.
+                    printData.SumOfSquares = 0;
+                    printData.Sum = 0;
+                    printData.Count = 0;
                 }
                 else if (type == PrintDataFunction.F_DEVIATION)
                 {
                     dest.Text = GetFormatedValue(printData.Deviation);
                     printData.Deviation = 0;
+                    // Likewise for a deviation whose variance is not shown.
+                    printData.Variance = 0;
+                    printData.SumOfSquares = 0;
+                    printData.Sum = 0;
+                    printData.Count = 0;
                 }
                 para.Inlines.Add(dest);
             }
@@ -851,20 +861,25 @@ Dictionary<string, PrintDataFunction> _dct)
 
 
         /// <summary>
-        /// Only '.' is treated as the decimal point. The integer part is grouped with the current
-        /// culture, and the fraction is kept as written. For example, 1234567.891 becomes
-        /// 1,234,567.891 under a culture that groups with commas.
+        /// The current culture's decimal separator is taken as the decimal point. The integer part
+        /// is grouped with the current culture, and the fraction is kept as written. For example,
+        /// 1234567.891 becomes 1,234,567.891 under a culture that groups with commas.
         /// </summary>
         public static object SetIntDigit(object val)
         {
             string item = val.ToString();
 
-            int decimalIndex = item.IndexOf('.');
+            int decimalIndex = item.IndexOf(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, StringComparison.Ordinal);
 
             if (decimalIndex != -1)
             {
                 string beforePoint = item.Substring(0, decimalIndex);
                 beforePoint = Convert.ToDouble(beforePoint).ToString("N0", CultureInfo.CurrentCulture);
+                // "-0" (a total between -1 and 0) is shown as "0" by N0, so the sign is put back.
+                if (item.StartsWith("-") && !beforePoint.StartsWith("-"))
+                {
+                    beforePoint = "-" + beforePoint;
+                }
                 string afterPoint = item.Substring(decimalIndex, item.Length - decimalIndex);
                 string conVal = beforePoint + afterPoint;
 
@@ -872,8 +887,8 @@ Dictionary<string, PrintDataFunction> _dct)
             }
             else
             {
-                // Without a '.', the value is converted to double and formatted with N0, which
-                // shows no decimal places.
+                // Without a decimal point, the value is converted to double and formatted with N0,
+                // which shows no decimal places.
                 val = Convert.ToDouble(val).ToString("N0", CultureInfo.CurrentCulture);
                 return val;
             }

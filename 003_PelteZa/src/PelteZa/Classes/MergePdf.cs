@@ -56,6 +56,9 @@ namespace PelteZa.Classes
                             cb.AddTemplate(importedPage, 1.0F, 0, 0, 1.0F, 0, 0);
                         }
                     }
+                    // The reader's pages are written out before it is closed.
+                    writer.FreeReader(reader);
+                    reader.Close();
                 }
             }
             catch (Exception ex)
