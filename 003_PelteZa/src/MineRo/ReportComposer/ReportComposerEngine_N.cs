@@ -507,7 +507,10 @@ namespace MineRo.ReportComposer
                     }
                 }
             }
-            catch { }
+            catch (Exception e)
+            {
+                log.Severe(e.ToString());
+            }
             finally
             {
                 if (dr != null)
