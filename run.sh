@@ -24,12 +24,12 @@ build() {
     rm -rf "$SITE" && mkdir -p "$SITE/bin" "$SITE/Scripts" "$SITE/TempDownload" "$SITE/CReports/TelerikReports"
     cp "$ROOT"/host/Global.asax "$ROOT"/host/Web.config "$SITE"/
     cp "$ROOT"/host/bin/Release/net48/*.dll "$SITE"/bin/
-    for area in 001_RALBEVIO/RALBEVIO 002_NORRATIX/NORRATIX; do
-        mkdir -p "$SITE/Areas/${area#*/}"
-        (cd "$ROOT/${area%/*}/src" && tar --exclude=bin --exclude=obj -cf - .) | tar -xf - -C "$SITE/Areas/${area#*/}"
+    for area in RALBEVIO NORRATIX; do
+        mkdir -p "$SITE/Areas/$area"
+        (cd "$ROOT/$area" && tar --exclude=bin --exclude=obj -cf - .) | tar -xf - -C "$SITE/Areas/$area"
     done
     mkdir -p "$SITE/IxveMex/FentaDex" "$SITE/Areas/RALBEVIO/ReportViewer/js"
-    cp "$ROOT"/003_PelteZa/src/IxveMex/FentaDex/ReportComposer.svc "$SITE"/IxveMex/FentaDex/
+    cp "$ROOT"/PelteZa/IxveMex/FentaDex/ReportComposer.svc "$SITE"/IxveMex/FentaDex/
     cp "$ROOT"/stubs/ReportViewer/js/*.js "$SITE"/Areas/RALBEVIO/ReportViewer/js/
     cp "$ROOT"/node_modules/jquery/dist/jquery.min.js "$SITE"/Scripts/
 }
