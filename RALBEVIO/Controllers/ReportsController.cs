@@ -23,14 +23,12 @@ namespace RALBEVIO.Controllers
             var currentDirectory = System.Web.HttpContext.Current.Server.MapPath("~/");
 
             var reportsPath = System.IO.Path.Combine(currentDirectory, @"Reports"); //list all report stored in this folder
-            var resolver = new ReportFileResolver(reportsPath).AddFallbackResolver(new ReportTypeResolver());
-            ReportServiceConfiguration configurationInstance = new ReportServiceConfiguration
+            ReportsController.configurationInstance = new ReportServiceConfiguration
             {
                 HostAppId = "Html5App",
                 Storage = new FileStorage(),
                 ReportResolver = new MyResolver()
             };
-            ReportsController.configurationInstance = configurationInstance;
         }
 
         public ReportsController()
