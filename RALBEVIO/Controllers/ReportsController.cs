@@ -43,7 +43,7 @@ namespace RALBEVIO.Controllers
     {
         public Telerik.Reporting.ReportSource Resolve(string report)
         {
-            int AD_Process_ID = 0; string reportPath = ""; string sqlQuery = ""; string pinstanceId = "";
+            int AD_Process_ID = 0; string reportPath = ""; string imagePathField = ""; string imageField = "";
             bool includeImage = false;
             string arr = report;
             string[] inst = arr.Split('_');
@@ -66,8 +66,8 @@ namespace RALBEVIO.Controllers
                     pi.SetAD_Process_ID(AD_Process_ID);
                     reportPath = idr[1].ToString();
                     query = idr[2].ToString();
-                    pinstanceId = MineRo.Utility.Util.GetValueOfString(idr[4].ToString());
-                    sqlQuery = idr[5].ToString();
+                    imageField = MineRo.Utility.Util.GetValueOfString(idr[4].ToString());
+                    imagePathField = idr[5].ToString();
                     includeImage = "Y".Equals(idr[3].ToString());
                     pi.SetRecord_ID(MineRo.Utility.Util.GetValueOfInt(idr[6].ToString()));
                     pi.SetTable_ID(TableId);
