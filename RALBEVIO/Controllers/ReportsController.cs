@@ -45,13 +45,12 @@ namespace RALBEVIO.Controllers
         {
             int AD_Process_ID = 0; string reportPath = ""; string imagePathField = ""; string imageField = "";
             bool includeImage = false;
-            string arr = report;
-            string[] inst = arr.Split('_');
+            string[] inst = report.Split('_');
             report = inst[0];
             int TableId = Convert.ToInt32(inst[1]);
             MineRo.ProcessEngine.ProcessInfo pi = new MineRo.ProcessEngine.ProcessInfo();
             pi.SetAD_PInstance_ID(MineRo.Utility.Util.GetValueOfInt(report));
-            string ReportPath = System.IO.Path.Combine(System.Web.Hosting.HostingEnvironment.ApplicationPhysicalPath, @"CReports\TelerikReports");
+            string basePath = System.IO.Path.Combine(System.Web.Hosting.HostingEnvironment.ApplicationPhysicalPath, @"CReports\TelerikReports");
 
             string query = "";
             string sql = "SELECT p.AD_Process_ID, p.ReportPath,p.SqlQuery,p.IncludeImage,p.ImageField,p.ImagePathField,pi.Record_ID  FROM AD_PInstance pi INNER JOIN AD_Process p ON (pi.AD_Process_ID=p.AD_Process_ID) WHERE pi.AD_PInstance_ID='" + MineRo.Utility.Util.GetValueOfInt(report) + "' ";
@@ -87,7 +86,6 @@ namespace RALBEVIO.Controllers
             Report mReport = null;
             var httpContext = System.Web.HttpContext.Current;
             var session = httpContext.Session;
-            var basePath = ReportPath;
             if (string.IsNullOrEmpty(basePath))
             {
                 throw new MissingFieldException("TelerikReportPathNotSet");
@@ -173,12 +171,8 @@ namespace RALBEVIO.Controllers
          */
         private string GenerateSqlQuery(string SqlQuery, MineRo.ProcessEngine.ProcessInfo _pi)
         {
-            string reportPath = System.IO.Path.Combine(System.Web.Hosting.HostingEnvironment.ApplicationPhysicalPath, @"CReports\TelerikReports\Reports");
-            string basePath = System.IO.Path.Combine(System.Web.Hosting.HostingEnvironment.ApplicationPhysicalPath, "");
-
-            string sql = SqlQuery;
             string[] StrArr;
-            StrArr = sql.Split(';');
+            StrArr = SqlQuery.Split(';');
             try
             {
                 //------- GET WHERE CLAUSE
