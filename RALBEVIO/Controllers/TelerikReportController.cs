@@ -10,7 +10,6 @@ using MineRo.DataBase;
 using MineRo.Model;
 using Telerik.Reporting;
 using System.Text;
-using SqlHelper = MineRo.DataBase.DB;
 using MineRo.ProcessEngine;
 using System.Linq;
 
@@ -109,7 +108,7 @@ namespace RALBEVIO.Controllers
             IDataReader dr = null;
             try
             {
-                dr = SqlHelper.ExecuteReader(_sql);
+                dr = DB.ExecuteReader(_sql);
                 if (dr.Read())
                 {
                     AD_Process_ID = Util.GetValueOfInt(dr[0].ToString());
@@ -172,7 +171,7 @@ namespace RALBEVIO.Controllers
                 //Permission will be checked at Run Time
                 sqlQuery = role.AddAccessSQL(sqlQuery, mTable, true, true);
                 //Fill Parent Dataset by using SQL
-                initialReport.DataSource = SqlHelper.ExecuteDataset(sqlQuery, sqlParams.ToArray());
+                initialReport.DataSource = DB.ExecuteDataset(sqlQuery, sqlParams.ToArray());
                 // Get all Sub reports.
                 var subReports = initialReport.Items.Find(typeof(Telerik.Reporting.SubReport), true);
                 // Find If Sub Reports Exists.
@@ -183,7 +182,7 @@ namespace RALBEVIO.Controllers
                     {
                         Telerik.Reporting.SubReport subreport = item as Telerik.Reporting.SubReport;
                         var subReport = DeserializeReport(subRepsPath[index]);
-                        subReport.DataSource = SqlHelper.ExecuteDataset(mainSqlQueries[index]);
+                        subReport.DataSource = DB.ExecuteDataset(mainSqlQueries[index]);
                         subreport.ReportSource = subReport;
                         index++;
                     }
