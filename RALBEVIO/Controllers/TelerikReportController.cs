@@ -68,7 +68,6 @@ namespace RALBEVIO.Controllers
             Telerik.Reporting.Processing.ReportProcessor reportProcessor = new Telerik.Reporting.Processing.ReportProcessor();
 
             var parameterValues = new System.Collections.Hashtable();
-            var instanceSource = new TypeReportSource();
             Telerik.Reporting.Report rep = generateRep(pInstanceID);
             var instanceReportSource = new Telerik.Reporting.InstanceReportSource();
             instanceReportSource.ReportDocument = rep;
@@ -102,7 +101,7 @@ namespace RALBEVIO.Controllers
             MineRo.ProcessEngine.ProcessInfo _pi = new ProcessInfo();
             _pi.SetAD_PInstance_ID(Util.GetValueOfInt(report));
             //report path and other parameter
-            string resportWebPath = System.IO.Path.Combine(HostingEnvironment.ApplicationPhysicalPath, "CReports\\TelerikReports");
+            string basePath = System.IO.Path.Combine(HostingEnvironment.ApplicationPhysicalPath, "CReports\\TelerikReports");
             string sqlQuery = "";
             string _sql = "SELECT p.AD_Process_ID, p.ReportPath,p.SqlQuery,p.IncludeImage,p.ImageField,p.ImagePathField,pi.Record_ID  FROM AD_PInstance pi INNER JOIN AD_Process p ON (pi.AD_Process_ID=p.AD_Process_ID) WHERE pi.AD_PInstance_ID='" + Util.GetValueOfInt(report) + "' ";
             IDataReader dr = null;
@@ -133,8 +132,7 @@ namespace RALBEVIO.Controllers
             }
 
             Report initialReport = null;
-            string rUrl = resportWebPath;
-            if (String.IsNullOrEmpty(rUrl))
+            if (String.IsNullOrEmpty(basePath))
             {
                 throw new MissingFieldException("TelerikReportPathNotSet");
             }
@@ -145,7 +143,7 @@ namespace RALBEVIO.Controllers
             {
                 for (int r = 0; r < subReps.Length; r++)
                 {
-                    if (subReps[r].IndexOf(":") < 0) subRepsPath[r] = rUrl + @"\" + subReps[r];
+                    if (subReps[r].IndexOf(":") < 0) subRepsPath[r] = basePath + @"\" + subReps[r];
                     else subRepsPath[r] = subReps[r];
                 }
             }
@@ -241,8 +239,6 @@ namespace RALBEVIO.Controllers
         private string GenerateSqlQuery(string SqlQuery, ProcessInfo _pi)
         {
             //modify query for parameter
-            string webPath = System.IO.Path.Combine(HostingEnvironment.ApplicationPhysicalPath, @"CReports\TelerikReports\Reports");
-            string resportWebPath = System.IO.Path.Combine(HostingEnvironment.ApplicationPhysicalPath, "");
             var sqlArr = SqlQuery.Split(';');
             try
             {
@@ -329,7 +325,7 @@ namespace RALBEVIO.Controllers
 
                 throw e;
             }
-            return sqlArr[0].ToString();
+            return sqlArr[0];
         }
 
 
