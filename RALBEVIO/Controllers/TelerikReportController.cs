@@ -244,7 +244,7 @@ namespace RALBEVIO.Controllers
             {
 
 
-                string tableName = sqlArr[0];
+                string sqlQuery = sqlArr[0];
                 StringBuilder whereClause = new StringBuilder(" WHERE ");
                 if (_pi.GetRecord_ID() > 0 && _pi.GetTable_ID() > 0)
                 {
@@ -316,9 +316,9 @@ namespace RALBEVIO.Controllers
                     }
                 }
                 if (whereClause.Length > 7)
-                    tableName += whereClause.ToString();
+                    sqlQuery += whereClause.ToString();
 
-                sqlArr[0] = tableName;
+                sqlArr[0] = sqlQuery;
             }
             catch (Exception e)
             {
