@@ -337,20 +337,20 @@ namespace RALBEVIO.Controllers
         /// <returns></returns>
         private string CreateParameterName(DataRow dr, string colmnName)
         {
-            int getValueType = Util.GetValueOfInt(dr["AD_Reference_ID"]);
-            int displayValue = Util.GetValueOfInt(dr["AD_Reference_Value_ID"]);
+            int refId = Util.GetValueOfInt(dr["AD_Reference_ID"]);
+            int refValId = Util.GetValueOfInt(dr["AD_Reference_Value_ID"]);
 
 
-            if (getValueType == MineRo.Classes.FieldType.TableDir || (getValueType == MineRo.Classes.FieldType.Search && displayValue == 0))
+            if (refId == MineRo.Classes.FieldType.TableDir || (refId == MineRo.Classes.FieldType.Search && refValId == 0))
             {
                 string columnTableName = dr["ColumnName"].ToString();
                 columnTableName = columnTableName.Substring(0, columnTableName.IndexOf("_ID"));
                 return columnTableName + "." + colmnName;
             }
-            else if (getValueType == MineRo.Classes.FieldType.Table || (getValueType == MineRo.Classes.FieldType.Search && displayValue > 0))
+            else if (refId == MineRo.Classes.FieldType.Table || (refId == MineRo.Classes.FieldType.Search && refValId > 0))
             {
                 String refTable = "SELECT t.TableName  FROM AD_Ref_Table rt INNER JOIN AD_Table t ON (rt.AD_Table_ID = t.AD_Table_ID) WHERE rt.AD_Reference_ID='"
-                                      + displayValue + "' AND rt.IsActive = 'Y' AND t.IsActive = 'Y'";
+                                      + refValId + "' AND rt.IsActive = 'Y' AND t.IsActive = 'Y'";
                 String refrenceTableName = Util.GetValueOfString(DB.ExecuteScalar(refTable));
                 return refrenceTableName + "." + colmnName;
 
