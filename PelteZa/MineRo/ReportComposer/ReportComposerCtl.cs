@@ -142,7 +142,7 @@ namespace MineRo.ReportComposer
             if (IsReport)
             {
                 var retVal = new DataSet();
-                //JID_0720: To devices Financial Report on the basis of client setup
+                //To devices Financial Report on the basis of client setup
                 DataSet ds = null;
                 totalRecords = 0;
                 try
