@@ -83,26 +83,26 @@ namespace MineRo.ReportComposer
                 // get report format frpm doc tye of document if base doctype has report format
                 try
                 {
-                    string refrsh = ctx.GetContext("FetchingDocReport");
+                    string fetchDoc = ctx.GetContext("FetchingDocReport");
                     // The document type lookup runs only when the context flag is exactly "N", so
                     // an empty or missing flag keeps the process's own format.
-                    if (refrsh == "N")
+                    if (fetchDoc == "N")
                     {
-                        string DocType_ID = "C_DocTypeTarget_ID";
+                        string DocTypeColumn = "C_DocTypeTarget_ID";
                         // The target document type column is preferred, and the plain document
                         // type column is checked only when the table has no target column.
                         sql = "SELECT COUNT(*) FROM AD_Column WHERE AD_Table_ID=" + pi.GetTable_ID().ToString() + " AND ColumnName   ='C_DocTypeTarget_ID'";
                         int cou = Util.GetValueOfInt(DB.ExecuteScalar(sql));
                         if (cou < 1)
                         {
-                            DocType_ID = "C_DocType_ID";
+                            DocTypeColumn = "C_DocType_ID";
                             sql = "SELECT COUNT(*) FROM AD_Column WHERE AD_Table_ID=" + pi.GetTable_ID().ToString() + " AND ColumnName   ='C_DocType_ID'";
                             cou = Util.GetValueOfInt(DB.ExecuteScalar(sql));
                         }
                         if (cou > 0)
                         {
                             string tName = Util.GetValueOfString(DB.ExecuteScalar("SELECT TableName FROM AD_Table WHERE AD_Table_ID=" + pi.GetTable_ID().ToString()));
-                            sql = "SELECT " + DocType_ID + " FROM " + tName + " WHERE " + tName + "_ID =" + pi.GetRecord_ID().ToString();
+                            sql = "SELECT " + DocTypeColumn + " FROM " + tName + " WHERE " + tName + "_ID =" + pi.GetRecord_ID().ToString();
                             // The same variable now holds the record's document type id, and a
                             // value of 0 means the record has none, so the format is left as it
                             // was.
