@@ -188,7 +188,7 @@ namespace MineRo.ReportComposer
             // A summary containing "@" holds message keys, and these are translated using the
             // global context rather than the request context.
             if (tmpStr != null && tmpStr.IndexOf("@") != -1)
-                _pi.SetSummary(Msg.ParseTranslation((Ctx)Env.GetContext(), tmpStr));
+                _pi.SetSummary(Msg.ParseTranslation(Env.GetContext(), tmpStr));
         }
     }
 }
