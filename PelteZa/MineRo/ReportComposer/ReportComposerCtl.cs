@@ -131,7 +131,7 @@ namespace MineRo.ReportComposer
                     idr.Close();
                 }
                 _pi.SetSummary(Msg.GetMsg(_ctx, "ProcessNoProcedure") + " " + e.Message, true);
-                Unlock();
+                TranslateSummary();
             }
             _pi.SetAD_ReportFormat_ID(AD_ReportFormat_ID);
 
@@ -169,7 +169,7 @@ namespace MineRo.ReportComposer
                 {
                     retVal = ReportComposerCtl_N.Start(_ctx, _pi, IsDirectPrint, out totalRecords, out query);
 
-                    Unlock();
+                    TranslateSummary();
                 }
                 else
                 {
@@ -182,7 +182,7 @@ namespace MineRo.ReportComposer
             return null;
         }
 
-        private void Unlock()
+        private void TranslateSummary()
         {
             string tmpStr = _pi.GetSummary();
             // A summary containing "@" holds message keys, and these are translated using the
