@@ -301,14 +301,12 @@ namespace MineRo.ReportComposer
                         {
                             continue;
                         }
-                        String baseColumn = ColumnName;									//	AD_Client_ID
-                        String lookup = VLookUpFactory.GetLookup_TableDirEmbed(_language, baseColumn, TableName);
-                        String newColumn = baseColumn;
+                        String lookup = VLookUpFactory.GetLookup_TableDirEmbed(_language, ColumnName, TableName);
                         // The display text takes the column's own name, so report templates read
                         // text where they would otherwise read an ID.
-                        sb.Append("(").Append(lookup).Append(") AS ").Append(newColumn).Append(",");
+                        sb.Append("(").Append(lookup).Append(") AS ").Append(ColumnName).Append(",");
 
-                        sb.Append(TableName).Append(".").Append(baseColumn).Append(" AS ").Append(_synonym).Append(baseColumn).Append(",");
+                        sb.Append(TableName).Append(".").Append(ColumnName).Append(" AS ").Append(_synonym).Append(ColumnName).Append(",");
 
                         SynonymNext();
                     }
