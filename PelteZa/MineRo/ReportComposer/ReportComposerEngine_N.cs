@@ -274,10 +274,7 @@ namespace MineRo.ReportComposer
                     bool mandatory = dr["IsMandatory"].Equals("Y");
                     int AD_Reference_Value_ID = Util.GetValueOfInt(dr["AD_Reference_Value_ID"]);
                     bool isParent = dr["IsParent"].Equals("Y");
-                    /** Suffix "_ID"	*/
 
-                    String lookup_suffix = ColumnName;
-                    if (lookup_suffix.EndsWith("_ID")) lookup_suffix = lookup_suffix.Substring(0, lookup_suffix.Length - 3);
                     int AD_Reference_ID = Util.GetValueOfInt(dr["AD_Reference_ID"]);
                     //
                     if (ColumnName.Equals(pTableName + "_ID"))
@@ -344,15 +341,14 @@ namespace MineRo.ReportComposer
                             else
                                 sqlFrom.Append(" LEFT OUTER JOIN ");
 
-                            lookup_suffix = tr.TableName;
-                            sqlFrom.Append(lookup_suffix).Append(" ").Append(_synonym)
+                            sqlFrom.Append(tr.TableName).Append(" ").Append(_synonym)
                                 .Append(" ON (").Append(TableName).Append(".").Append(ColumnName)
                                 .Append("=").Append(_synonym).Append(".").Append(tr.KeyColumn).Append(")")
                                 .Append(" INNER JOIN ")
-                                .Append(lookup_suffix).Append("_Trl").Append(" ").Append(_synonym).Append("_Trl")
+                                .Append(tr.TableName).Append("_Trl").Append(" ").Append(_synonym).Append("_Trl")
                                 .Append(" ON (")
-                                .Append(_synonym).Append(".").Append(lookup_suffix).Append("_ID").Append("=")
-                                .Append(_synonym).Append("_Trl.").Append(lookup_suffix).Append("_ID")
+                                .Append(_synonym).Append(".").Append(tr.TableName).Append("_ID").Append("=")
+                                .Append(_synonym).Append("_Trl.").Append(tr.TableName).Append("_ID")
                                 .Append(" AND ").Append(_synonym).Append("_Trl.AD_Language='")
                                 .Append(language.GetAD_Language()).Append("')");
                         }
