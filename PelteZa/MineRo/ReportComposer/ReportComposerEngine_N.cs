@@ -380,7 +380,6 @@ namespace MineRo.ReportComposer
                         String lookupTableName = "";
                         String lookupIDColumn = "";
                         String lookupValueColumn = "";
-                        String lookupLabel = null;
 
                         // Location, Account, Locator and PAttribute map to fixed tables.
                         // AmtDimension is not in the outer condition, so its branch is never
@@ -391,7 +390,6 @@ namespace MineRo.ReportComposer
                             lookupTableName = "C_Location";
                             lookupIDColumn = "C_Location_ID";
                             lookupValueColumn = "City||'.'";						//	two columns
-                            lookupLabel = "Address";
                         }
                         else if (AD_Reference_ID == FieldType.Account)
                         {
@@ -410,14 +408,12 @@ namespace MineRo.ReportComposer
                             lookupTableName = "M_AttributeSetInstance";
                             lookupIDColumn = "M_AttributeSetInstance_ID";
                             lookupValueColumn = "Description";
-                            lookupLabel = "Description";
                         }
                         else if (AD_Reference_ID == FieldType.AmtDimension)
                         {
                             lookupTableName = "C_DimAmt";
                             lookupIDColumn = "C_DimAmt_ID";
                             lookupValueColumn = "Amount";
-                            lookupLabel = "Amount";
                         }
                         //
                         sb.Append(_synonym).Append(".").Append(lookupValueColumn)
