@@ -529,21 +529,21 @@ namespace MineRo.ReportComposer
                                 JOIn AD_Column ac ON AC.AD_Column_ID=art.AD_Column_ID
                                 WHERE 
                         AD_Table_ID_1=(Select AD_Table_ID from AD_ReportTable Where AD_ReportTable_ID=" + reportTableID.ToString() + ")";
-            string linkColSql = Util.GetValueOfString(DB.ExecuteScalar(sql));
-            if (!string.IsNullOrEmpty(linkColSql))
+            string childLinkColumn = Util.GetValueOfString(DB.ExecuteScalar(sql));
+            if (!string.IsNullOrEmpty(childLinkColumn))
             {
                 if (sb.ToString().Trim().EndsWith(","))
                 {
-                    if (!sb.ToString().Contains(TableName + "." + linkColSql + ","))
+                    if (!sb.ToString().Contains(TableName + "." + childLinkColumn + ","))
                     {
-                        sb.Append(TableName).Append(".").Append(linkColSql);
+                        sb.Append(TableName).Append(".").Append(childLinkColumn);
                     }
                 }
                 else
                 {
-                    if (!sb.ToString().Contains(TableName + "." + linkColSql))
+                    if (!sb.ToString().Contains(TableName + "." + childLinkColumn))
                     {
-                        sb.Append(",").Append(TableName).Append(".").Append(linkColSql);
+                        sb.Append(",").Append(TableName).Append(".").Append(childLinkColumn);
                     }
                 }
             }
