@@ -790,12 +790,12 @@ namespace MineRo.ReportComposer
                         // Otherwise, the parent's stored filter is reused with "Child" replaced by
                         // this table's name, e.g. " AND C_OrderLine.C_Order_ID IN (SELECT
                         // C_Order.C_Order_ID FROM C_Order ...)".
-                        string dd = sqlWhere[PTableName];
-                        dd = dd.Replace("Child", TableName);
-                        query += dd;
+                        string parentFilter = sqlWhere[PTableName];
+                        parentFilter = parentFilter.Replace("Child", TableName);
+                        query += parentFilter;
                         if (isGridFormat)
                         {
-                            countQuery += dd;
+                            countQuery += parentFilter;
                         }
                     }
                 }
@@ -1076,8 +1076,8 @@ namespace MineRo.ReportComposer
             {
                 SqlParameter[] param = new SqlParameter[1];
                 param[0] = new SqlParameter("@tableName", tableName);
-                int ii = Util.GetValueOfInt(MineRo.DataBase.DB.ExecuteScalar(sql, param, null));
-                translated = (0 != ii);
+                int count = Util.GetValueOfInt(MineRo.DataBase.DB.ExecuteScalar(sql, param, null));
+                translated = (0 != count);
                 param = null;
             }
             catch (DbException)
