@@ -226,7 +226,7 @@ namespace MineRo.ReportComposer
             Func<string, int> depth = t => { int d = 0; for (string p = relation[t]; p != "" && relation.ContainsKey(p) && d < relation.Count; p = relation[p]) d++; return d; };
             foreach (int k in Enumerable.Range(0, relation.Count).OrderBy(i => depth(keys[i])))
             {
-                GetData(keys[k].ToString(), relation[keys[k]], _tableIDs[k], ds.Tables[0].Rows[k], pi.GetPageNumber(), pi.GetPageSize(), isGridFormat, pi, out totalRecords, pi.PrintAllPages);
+                GetData(keys[k], relation[keys[k]], _tableIDs[k], ds.Tables[0].Rows[k], pi.GetPageNumber(), pi.GetPageSize(), isGridFormat, pi, out totalRecords, pi.PrintAllPages);
             }
             return dsMain;
         }
