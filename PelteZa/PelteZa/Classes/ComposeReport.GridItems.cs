@@ -55,8 +55,6 @@ namespace PelteZa.Classes
             // that no span holds whole is taken out of sbCol, like one of another table.
             while (sbCol.ToString().Contains("●"))
             {
-                ReportItemCalculations ric = new ReportItemCalculations();
-
                 // Text after the first ●, with the ● itself taken off.
                 StringBuilder sbCol1 = new StringBuilder(sbCol.ToString().
                     Substring(sbCol.ToString().IndexOf("●")));

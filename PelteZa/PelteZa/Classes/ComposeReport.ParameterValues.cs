@@ -91,8 +91,7 @@ namespace PelteZa.Classes
                     infoDisplayStr = infoDisplayStr.Substring(0, infoDisplayStr.IndexOf("00:00:00"));
                 }
                 isDate = true;
-                Object dt = infoDisplayStr;
-                infoDisplayStr = NativeDigitConverter.ConvertToNativeNumerals(dt, ctx, null);
+                infoDisplayStr = NativeDigitConverter.ConvertToNativeNumerals(infoDisplayStr, ctx, null);
                 // Only the first space-separated token is kept, leaving just the date part after
                 // native-digit conversion.
                 if (infoDisplayStr.Contains(" "))

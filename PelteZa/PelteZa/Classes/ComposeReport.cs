@@ -138,7 +138,6 @@ namespace PelteZa.Classes
 
         private void CheckParaVisibility()
         {
-            string paraVisibleSql = "";
         }
         private void LoadReportValues(MineRo.Utility.Ctx ctx)
         {
