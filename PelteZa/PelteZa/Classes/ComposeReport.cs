@@ -175,7 +175,7 @@ namespace PelteZa.Classes
                 // the last row wins.
                 for (int i = 0; i < dsTables.Tables[0].Rows.Count; i++)
                 {
-                    DataSet dctGroup1 = null;
+                    DataSet dsGroup = null;
                     // Group columns are read by item name rather than joined to AD_Column, so a
                     // group item need not be bound to a real column; both lists keep sortNo order.
                     sql = @"SELECT it.Name as  columnname,it.sortNo
@@ -184,9 +184,9 @@ namespace PelteZa.Classes
                               WHERE it.AD_reporttable_id=" + dsTables.Tables[0].Rows[i]["AD_ReportTable_ID"]?.ToString() + @"
                             AND it.isGroupBy                ='Y'
                             AND it.IsActive                    ='Y' Order BY it.sortNo";
-                    dctGroup1 = MineRo.DataBase.DB.ExecuteDataset(sql);
+                    dsGroup = MineRo.DataBase.DB.ExecuteDataset(sql);
 
-                    dctGroup[dsTables.Tables[0].Rows[i]["TABLENAME"].ToString()] = dctGroup1;
+                    dctGroup[dsTables.Tables[0].Rows[i]["TABLENAME"].ToString()] = dsGroup;
 
 
                     sql = @"SELECT co.columnname,it.sortNo
@@ -196,9 +196,9 @@ namespace PelteZa.Classes
                               WHERE it.AD_reporttable_id=" + dsTables.Tables[0].Rows[i]["AD_ReportTable_ID"]?.ToString() + @"
                             AND it.IsOrderBy                ='Y'
                             AND it.IsActive                    ='Y' Order BY it.sortNo";
-                    DataSet dctOrder1 = null;
-                    dctOrder1 = MineRo.DataBase.DB.ExecuteDataset(sql);
-                    dctOrder[dsTables.Tables[0].Rows[i]["TABLENAME"].ToString()] = dctOrder1;
+                    DataSet dsOrder = null;
+                    dsOrder = MineRo.DataBase.DB.ExecuteDataset(sql);
+                    dctOrder[dsTables.Tables[0].Rows[i]["TABLENAME"].ToString()] = dsOrder;
 
                     this.repTableVo = ReportTableVO.CreateTableVO(dsTables.Tables[0].Rows[i],ctx);
                     this.repVo.AddTables(this.repTableVo);
