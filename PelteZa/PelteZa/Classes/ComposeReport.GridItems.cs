@@ -119,15 +119,15 @@ namespace PelteZa.Classes
                                         // Always reads row 0 of the table, so the first row is
                                         // treated as the header row whichever row held the
                                         // placeholder.
-                                        List<Span> zxspans = ((oldtable.Rows.ElementAt(0)).Cells.
+                                        List<Span> headerSpans = ((oldtable.Rows.ElementAt(0)).Cells.
                                                    ElementAt(j)).EnumerateChildrenOfType<Span>().ToList();
-                                        for (int SCount = 0; SCount < zxspans.Count; SCount++)
+                                        for (int SCount = 0; SCount < headerSpans.Count; SCount++)
                                         {
-                                            sbRplsstr.Append(zxspans[SCount].Text.Trim());
+                                            sbRplsstr.Append(headerSpans[SCount].Text.Trim());
                                             // Each span in the cell is blanked after its text is
                                             // collected; the cell's label is then written into the
                                             // first span only.
-                                            zxspans[SCount].Text = " ";
+                                            headerSpans[SCount].Text = " ";
                                         }
 
                                         if (sbRplsstr.ToString().Contains("●"))
@@ -186,7 +186,7 @@ namespace PelteZa.Classes
                                                     }
                                                 }
                                             }
-                                            zxspans[0].Text = printTextHeader;
+                                            headerSpans[0].Text = printTextHeader;
                                         }
                                         else
                                         {
@@ -196,11 +196,11 @@ namespace PelteZa.Classes
                                             {
                                                 if (!string.IsNullOrEmpty(ctx.GetContext("Report_Lang")))
                                                 {
-                                                    zxspans[0].Text = Msg.GetMsg((ctx.GetContext("Report_Lang")), "SRNO");
+                                                    headerSpans[0].Text = Msg.GetMsg(ctx.GetContext("Report_Lang"), "SRNO");
                                                 }
                                                 else
                                                 {
-                                                    zxspans[0].Text = Msg.GetMsg(ctx, "SRNO");
+                                                    headerSpans[0].Text = Msg.GetMsg(ctx, "SRNO");
                                                 }
                                             }
                                         }
