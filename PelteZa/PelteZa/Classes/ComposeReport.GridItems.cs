@@ -260,10 +260,10 @@ namespace PelteZa.Classes
             List<RadTextAlignment> textAlignMent, bool lastRow, ReportTableVO curTable)
         {
 
-            bool tag = true;
+            bool onlySerialNo = true;
             bool tagSerialNo = false;
             int counter = 0;
-            // Scan the row before building anything: tag stays true only if every non-blank cell
+            // Scan the row before building anything: onlySerialNo stays true only if every non-blank cell
             // is a ~SRNO~ marker, counter counts cells that are empty or a single space.
             for (int i = 0; i < cellValues.Count; i++)
             {
@@ -287,7 +287,7 @@ namespace PelteZa.Classes
                     }
                     else
                     {
-                        tag = false;
+                        onlySerialNo = false;
                     }
                 }
                 else
@@ -297,7 +297,7 @@ namespace PelteZa.Classes
             }
             // A row whose only content is a serial number gets no table row, and serno is stepped
             // back by one so the next real row reuses that number.
-            if (tag)
+            if (onlySerialNo)
             {
                 if (tagSerialNo)
                 {
@@ -576,11 +576,11 @@ namespace PelteZa.Classes
                 }
 
                 // check if value is -ive
-                bool tag13082016 = Convert.ToDecimal(temp) < 0;
+                bool isNegative = Convert.ToDecimal(temp) < 0;
                 temp = firstPart +
                     temp.Substring(index, temp.Length - index);
 
-                if (tag13082016)
+                if (isNegative)
                 {
                     if (Convert.ToDecimal(temp) >= 0)
                     {
