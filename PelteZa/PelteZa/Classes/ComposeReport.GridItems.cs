@@ -378,8 +378,8 @@ namespace PelteZa.Classes
                     {
                         newCell.VerticalAlignment = RadVerticalAlignment.Center;
                         newParagraph.TextAlignment = RadTextAlignment.Center;
-                        (cellValues[j] as ImageInline).Height = Double.Parse("10");
-                        (cellValues[j] as ImageInline).Width = Double.Parse("10");
+                        (cellValues[j] as ImageInline).Height = 10;
+                        (cellValues[j] as ImageInline).Width = 10;
                         newParagraph.Inlines.Add(cellValues[j] as ImageInline);
                     }
                 }
