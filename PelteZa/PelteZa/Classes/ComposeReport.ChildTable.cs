@@ -116,13 +116,13 @@ namespace PelteZa.Classes
                             // The span is assumed to sit directly in Paragraph → TableCell →
                             // TableRow → Table. Any other nesting produces null here, and the
                             // calls that follow throw.
-                            Table existingTable = (((((spans[i].Parent as Paragraph).Parent as TableCell).Parent as TableRow).Parent as Table));
+                            Table existingTable = (((spans[i].Parent as Paragraph).Parent as TableCell).Parent as TableRow).Parent as Table;
                             // This untouched copy of the template lets existingTable be reset to
                             // its empty state after each CSV chunk is written.
                             Table newTable = existingTable.CreateDeepCopy() as Table;
 
-                            int currentRow = (((((spans[i].Parent as Paragraph).Parent as TableCell).Parent as TableRow) as TableRow).GridRowIndex);
-                            int columnCount = (((((spans[i].Parent as Paragraph).Parent as TableCell).Parent as TableRow) as TableRow).Cells).Count;
+                            int currentRow = (((spans[i].Parent as Paragraph).Parent as TableCell).Parent as TableRow).GridRowIndex;
+                            int columnCount = (((spans[i].Parent as Paragraph).Parent as TableCell).Parent as TableRow).Cells.Count;
                             int rowCount = existingTable.Rows.Count;
                             bool orderByUpdate = false;
                             DataSet ds = dctGroup[CurTable.TableName];
@@ -225,10 +225,10 @@ namespace PelteZa.Classes
                                                 // Joins the trimmed text of every span in the
                                                 // template cell, because a single placeholder may be
                                                 // split across several spans.
-                                                List<Span> col1Text = ((((((existingTable.Rows as SpecializedDocumentElementCollection<TableRow>).ElementAt(0).Cells as SpecializedDocumentElementCollection<TableCell>).ElementAt(col) as TableCell) as DocumentElement).EnumerateChildrenOfType<Span>()) as IEnumerable<Span>).ToList();
-                                                for (int k = 0; k < col1Text.Count; k++)
+                                                List<Span> cellSpans = existingTable.Rows.ElementAt(0).Cells.ElementAt(col).EnumerateChildrenOfType<Span>().ToList();
+                                                for (int k = 0; k < cellSpans.Count; k++)
                                                 {
-                                                    columnName.Append(col1Text[k].Text.Trim());
+                                                    columnName.Append(cellSpans[k].Text.Trim());
                                                 }
                                                 if (columnName.ToString().Contains("●"))
                                                 {
@@ -251,16 +251,16 @@ namespace PelteZa.Classes
                                                     // the first paragraph so that generated cells look
                                                     // like the template cell. An empty cell throws
                                                     // inside ElementAt(0).
-                                                    fontSize.Add(((((((((existingTable.Rows as SpecializedDocumentElementCollection<TableRow>).ElementAt(0).Cells as SpecializedDocumentElementCollection<TableCell>).ElementAt(col) as TableCell) as DocumentElement).Children as IEnumerable<DocumentElement>).ElementAt(0) as DocumentElement).Children as IEnumerable<DocumentElement>).ElementAt(0) as Span).FontSize);
+                                                    fontSize.Add((existingTable.Rows.ElementAt(0).Cells.ElementAt(col).Children.ElementAt(0).Children.ElementAt(0) as Span).FontSize);
 
-                                                    fontFamily.Add(((((((((existingTable.Rows as SpecializedDocumentElementCollection<TableRow>).ElementAt(0).Cells as SpecializedDocumentElementCollection<TableCell>).ElementAt(col) as TableCell) as DocumentElement).Children as IEnumerable<DocumentElement>).ElementAt(0) as DocumentElement).Children as IEnumerable<DocumentElement>).ElementAt(0) as Span).FontFamily);
+                                                    fontFamily.Add((existingTable.Rows.ElementAt(0).Cells.ElementAt(col).Children.ElementAt(0).Children.ElementAt(0) as Span).FontFamily);
 
-                                                    fontStyle.Add(((((((((existingTable.Rows as SpecializedDocumentElementCollection<TableRow>).ElementAt(0).Cells as SpecializedDocumentElementCollection<TableCell>).ElementAt(col) as TableCell) as DocumentElement).Children as IEnumerable<DocumentElement>).ElementAt(0) as DocumentElement).Children as IEnumerable<DocumentElement>).ElementAt(0) as Span).FontStyle);
+                                                    fontStyle.Add((existingTable.Rows.ElementAt(0).Cells.ElementAt(col).Children.ElementAt(0).Children.ElementAt(0) as Span).FontStyle);
 
-                                                    fontWeight.Add(((((((((existingTable.Rows as SpecializedDocumentElementCollection<TableRow>).ElementAt(0).Cells as SpecializedDocumentElementCollection<TableCell>).ElementAt(col) as TableCell) as DocumentElement).Children as IEnumerable<DocumentElement>).ElementAt(0) as DocumentElement).Children as IEnumerable<DocumentElement>).ElementAt(0) as Span).FontWeight);
+                                                    fontWeight.Add((existingTable.Rows.ElementAt(0).Cells.ElementAt(col).Children.ElementAt(0).Children.ElementAt(0) as Span).FontWeight);
 
 
-                                                    textAlignment.Add((((((((existingTable.Rows as SpecializedDocumentElementCollection<TableRow>).ElementAt(0).Cells as SpecializedDocumentElementCollection<TableCell>).ElementAt(col) as TableCell) as DocumentElement).Children as IEnumerable<DocumentElement>).ElementAt(0) as Paragraph).TextAlignment));
+                                                    textAlignment.Add((existingTable.Rows.ElementAt(0).Cells.ElementAt(col).Children.ElementAt(0) as Paragraph).TextAlignment);
 
                                                     ReportItemVO destVO = itemsVo.Where(el => el.Name.Equals(col1.Trim(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
 
@@ -731,7 +731,7 @@ namespace PelteZa.Classes
                                     {
                                         if (isGridFormat)
                                         {
-                                            List<Table> tables = (((rchTextBox.Document as DocumentElement).EnumerateChildrenOfType<Table>()) as IEnumerable<Table>).ToList();
+                                            List<Table> tables = rchTextBox.Document.EnumerateChildrenOfType<Table>().ToList();
                                             XamlFormatProvider xamlFormatProvider = new XamlFormatProvider();
 
                                             FileStream fs = null;
@@ -765,12 +765,12 @@ namespace PelteZa.Classes
                                             sw.Close();
 
 
-                                            ((DocumentElement)existingTable).Children.Clear();
+                                            existingTable.Children.Clear();
                                             GC.Collect();
                                             // Reassigning the local copy does not change the
                                             // document, which keeps the now-emptied table.
                                             // Children.Clear() is what frees the rendered rows.
-                                            existingTable = ((DocumentElement)newTable).CreateDeepCopy() as Table;
+                                            existingTable = newTable.CreateDeepCopy() as Table;
                                             return;
                                         }
                                     }
@@ -782,7 +782,7 @@ namespace PelteZa.Classes
                                         {
                                             if (IsCsv)
                                             {
-                                                List<Table> tables = (((rchTextBox.Document as DocumentElement).EnumerateChildrenOfType<Table>()) as IEnumerable<Table>).ToList();
+                                                List<Table> tables = rchTextBox.Document.EnumerateChildrenOfType<Table>().ToList();
                                                 XamlFormatProvider xamlFormatProvider = new XamlFormatProvider();
 
                                                 FileStream fs = null;
@@ -811,16 +811,16 @@ namespace PelteZa.Classes
                                                 sw.Close();
 
 
-                                                ((DocumentElement)existingTable).Children.Clear();
+                                                existingTable.Children.Clear();
                                                 GC.Collect();
-                                                existingTable = ((DocumentElement)newTable).CreateDeepCopy() as Table;
+                                                existingTable = newTable.CreateDeepCopy() as Table;
                                                 return;
                                             }
                                         }
                                     }
                                     else if ((row > 0 && row % CSV_PAGE_SIZE == 0 && SaveALL) || (row == (recordCount - 1) && SaveALL))
                                     {
-                                        List<Table> tables = (((rchTextBox.Document as DocumentElement).EnumerateChildrenOfType<Table>()) as IEnumerable<Table>).ToList();
+                                        List<Table> tables = rchTextBox.Document.EnumerateChildrenOfType<Table>().ToList();
                                         XamlFormatProvider xamlFormatProvider = new XamlFormatProvider();
 
                                         FileStream fs = null;
@@ -864,9 +864,9 @@ namespace PelteZa.Classes
                                         sw.Close();
 
 
-                                        ((DocumentElement)existingTable).Children.Clear();
+                                        existingTable.Children.Clear();
                                         GC.Collect();
-                                        existingTable = ((DocumentElement)newTable).CreateDeepCopy() as Table;
+                                        existingTable = newTable.CreateDeepCopy() as Table;
                                     }
                                 }
 

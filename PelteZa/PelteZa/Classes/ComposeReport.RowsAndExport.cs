@@ -365,10 +365,10 @@ namespace PelteZa.Classes
                     List<Telerik.Windows.Documents.Layout.RadTextAlignment> textalignMent, string Text)
         {
             cellValues.Add(Text);
-            cellFonts.Add(((((table.Rows.ElementAt(0).Cells.ElementAt(c).Children.ElementAt(0) as Paragraph).Children.ElementAt(0) as Span).FontSize)));
-            cellfontFamily.Add(((((table.Rows.ElementAt(0).Cells.ElementAt(c).Children.ElementAt(0) as Paragraph).Children.ElementAt(0) as Span).FontFamily)));
-            cellfontStyle.Add(((((table.Rows.ElementAt(0).Cells.ElementAt(c).Children.ElementAt(0) as Paragraph).Children.ElementAt(0) as Span).FontStyle)));
-            cellFontWeight.Add(((((table.Rows.ElementAt(0).Cells.ElementAt(c).Children.ElementAt(0) as Paragraph).Children.ElementAt(0) as Span).FontWeight)));
+            cellFonts.Add(((table.Rows.ElementAt(0).Cells.ElementAt(c).Children.ElementAt(0) as Paragraph).Children.ElementAt(0) as Span).FontSize);
+            cellfontFamily.Add(((table.Rows.ElementAt(0).Cells.ElementAt(c).Children.ElementAt(0) as Paragraph).Children.ElementAt(0) as Span).FontFamily);
+            cellfontStyle.Add(((table.Rows.ElementAt(0).Cells.ElementAt(c).Children.ElementAt(0) as Paragraph).Children.ElementAt(0) as Span).FontStyle);
+            cellFontWeight.Add(((table.Rows.ElementAt(0).Cells.ElementAt(c).Children.ElementAt(0) as Paragraph).Children.ElementAt(0) as Span).FontWeight);
             textalignMent.Add((table.Rows.ElementAt(0).Cells.ElementAt(c).Children.ElementAt(0) as Paragraph).TextAlignment);
         }
 
