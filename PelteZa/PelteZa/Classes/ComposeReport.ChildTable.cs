@@ -97,7 +97,7 @@ namespace PelteZa.Classes
                     // is never cleared, so columns collect across all rows.
                     List<int> moveCol = new List<int>();
                     List<object> fontSize = null;
-                    List<object> fontSizeValues = null;
+                    List<object> cellValues = null;
                     List<FontFamily> fontFamily = null;
                     List<FontStyle> fontStyle = null;
                     List<FontWeight> fontWeight = null;
@@ -152,13 +152,13 @@ namespace PelteZa.Classes
                                     {
                                         fontSize.Clear();
                                     }
-                                    if (fontSizeValues == null)
+                                    if (cellValues == null)
                                     {
-                                        fontSizeValues = new List<object>();
+                                        cellValues = new List<object>();
                                     }
                                     else
                                     {
-                                        fontSizeValues.Clear();
+                                        cellValues.Clear();
                                     }
                                     if (fontFamily == null)
                                     {
@@ -265,14 +265,14 @@ namespace PelteZa.Classes
                                                     ReportItemVO destVO = itemsVo.Where(el => el.Name.Equals(col1.Trim(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
 
                                                     // A column with no report item still receives a
-                                                    // blank value so that fontSizeValues stays aligned
+                                                    // blank value so that cellValues stays aligned
                                                     // with the column index. The style entries have
                                                     // already been added for this column. It goes on
                                                     // at the end-of-row step, so a last column without
                                                     // an item still finishes the row.
                                                     if (destVO == null)
                                                     {
-                                                        fontSizeValues.Add("");
+                                                        cellValues.Add("");
                                                         goto endOfColumn;
                                                     }
 
@@ -555,22 +555,22 @@ namespace PelteZa.Classes
                                                             {
                                                                 if (rowValues[row] == rowValues[row - 1] && !orderByUpdate)
                                                                 {
-                                                                    fontSizeValues.Add(" ");
+                                                                    cellValues.Add(" ");
                                                                     colmData = 0;
                                                                     isDynamicColm = false;
                                                                 }
                                                                 else
                                                                 {
-                                                                    InsertListValues(col1, assignValue, destVO, lang, fontSizeValues, ref colmData, row, rowValues);
+                                                                    InsertListValues(col1, assignValue, destVO, lang, cellValues, ref colmData, row, rowValues);
                                                                 }
                                                             }
                                                             else if (destVO.FormatType.Equals("L"))
                                                             {
-                                                                InsertBlankValues(fontSizeValues, ref colmData, row, rowValues);
+                                                                InsertBlankValues(cellValues, ref colmData, row, rowValues);
                                                             }
                                                             else
                                                             {
-                                                                InsertListValues(col1, assignValue, destVO, lang, fontSizeValues, ref colmData, row, rowValues);
+                                                                InsertListValues(col1, assignValue, destVO, lang, cellValues, ref colmData, row, rowValues);
                                                             }
                                                         }
                                                         else
@@ -582,17 +582,17 @@ namespace PelteZa.Classes
                                                                 // renders.
                                                                 if (rowValues == null || !(rowValues.Count > row))
                                                                 {
-                                                                    fontSizeValues.Add(" ");
+                                                                    cellValues.Add(" ");
                                                                     colmData = 0;
                                                                     isDynamicColm = false;
                                                                 }
                                                                 else if (destVO.FormatType.Equals("L"))
                                                                 {
-                                                                    InsertBlankValues(fontSizeValues, ref colmData, row, rowValues);
+                                                                    InsertBlankValues(cellValues, ref colmData, row, rowValues);
                                                                 }
                                                                 else
                                                                 {
-                                                                    InsertListValues(col1, assignValue, destVO, lang, fontSizeValues, ref colmData, row, rowValues);
+                                                                    InsertListValues(col1, assignValue, destVO, lang, cellValues, ref colmData, row, rowValues);
                                                                 }
                                                             }
                                                             catch
@@ -670,20 +670,20 @@ namespace PelteZa.Classes
                                                         {
                                                             assignVal = " ";
                                                         }
-                                                        AddCellValues(existingTable, col, fontSizeValues, fontSize, fontFamily, fontStyle, fontWeight, textAlignment, assignVal);
+                                                        AddCellValues(existingTable, col, cellValues, fontSize, fontFamily, fontStyle, fontWeight, textAlignment, assignVal);
                                                     }
                                                     else
                                                     {
                                                         // A cell with no text writes its blank at col - 1,
                                                         // which is the index of the previous column.
-                                                        AddCellValues(existingTable, col - 1, fontSizeValues, fontSize, fontFamily, fontStyle, fontWeight, textAlignment, " ");
+                                                        AddCellValues(existingTable, col - 1, cellValues, fontSize, fontFamily, fontStyle, fontWeight, textAlignment, " ");
                                                     }
                                                 }
                                             }
                                             catch (Exception e)
                                             {
                                                 log.Log(Level.SEVERE, e.Message + "   Error in getting cell value");
-                                                AddCellValues(existingTable, col - 1, fontSizeValues, fontSize, fontFamily, fontStyle, fontWeight, textAlignment, " ");
+                                                AddCellValues(existingTable, col - 1, cellValues, fontSize, fontFamily, fontStyle, fontWeight, textAlignment, " ");
                                             }
                                         endOfColumn:
                                             // After the last column the finished row is added to
@@ -696,7 +696,7 @@ namespace PelteZa.Classes
                                                 {
                                                     autoNewPage = true;
                                                 }
-                                                AddValuestoTable(rchTextBox, fontSizeValues, existingTable, fontSize, fontFamily, fontStyle, fontWeight, headerCols, moveCol, textAlignment, autoNewPage, CurTable);
+                                                AddValuestoTable(rchTextBox, cellValues, existingTable, fontSize, fontFamily, fontStyle, fontWeight, headerCols, moveCol, textAlignment, autoNewPage, CurTable);
                                                 headerCols = new List<int>();
                                             }
                                             // When this row closes a group, the subtotal row is
