@@ -207,7 +207,7 @@ namespace PelteZa.Classes
                                         headerCols.Clear();
 
                                     int mainHeaderOrder = 0;
-                                    bool columnHeaderAvailable = false;
+                                    bool groupBreakChecked = false;
                                     // Builds the cells of one output row. Formatting is always
                                     // read from row 0 of existingTable, which is the template row.
                                     for (int col = 0; col < columnCount; col++)
@@ -299,9 +299,9 @@ namespace PelteZa.Classes
 
                                                     // Group-break detection runs once per output row, on
                                                     // the first column that has a report item.
-                                                    // columnHeaderAvailable stops it from repeating for
+                                                    // groupBreakChecked stops it from repeating for
                                                     // the other columns.
-                                                    if (!columnHeaderAvailable)
+                                                    if (!groupBreakChecked)
                                                     {
                                                         if (ds.Tables[0].Rows.Count > 0)
                                                         {
@@ -336,12 +336,12 @@ namespace PelteZa.Classes
                                                                 // group break also closes every inner group.
                                                                 if (colNumber.Count > 0)
                                                                 {
-                                                                    bool valNotChange = false;
+                                                                    bool closedByOuterGroup = false;
                                                                     for (int p = 0; p < colNumber.Count; p++)
                                                                     {
                                                                         if (colNumber[p] < currentVo.SortNo && currentVo.SortNo > 0)
                                                                         {
-                                                                            valNotChange = true;
+                                                                            closedByOuterGroup = true;
                                                                             isOrderByAvailable = true;
                                                                             if (FieldType.IsDate(currentVo.AD_Reference_ID))
                                                                             {
@@ -358,7 +358,7 @@ namespace PelteZa.Classes
 
                                                                         }
                                                                     }
-                                                                    if (!valNotChange)
+                                                                    if (!closedByOuterGroup)
                                                                     {
                                                                         if (row < recordCount)
                                                                         {
@@ -439,7 +439,7 @@ namespace PelteZa.Classes
                                                                 }
                                                                 currentVo = null;
                                                             }
-                                                            columnHeaderAvailable = true;
+                                                            groupBreakChecked = true;
                                                         }
                                                     }
 
