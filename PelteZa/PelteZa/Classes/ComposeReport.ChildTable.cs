@@ -732,7 +732,6 @@ namespace PelteZa.Classes
                                         if (isGridFormat)
                                         {
                                             List<Table> tables = rchTextBox.Document.EnumerateChildrenOfType<Table>().ToList();
-                                            XamlFormatProvider xamlFormatProvider = new XamlFormatProvider();
 
                                             FileStream fs = null;
 
@@ -783,7 +782,6 @@ namespace PelteZa.Classes
                                             if (IsCsv)
                                             {
                                                 List<Table> tables = rchTextBox.Document.EnumerateChildrenOfType<Table>().ToList();
-                                                XamlFormatProvider xamlFormatProvider = new XamlFormatProvider();
 
                                                 FileStream fs = null;
 
@@ -821,7 +819,6 @@ namespace PelteZa.Classes
                                     else if ((row > 0 && row % CSV_PAGE_SIZE == 0 && SaveALL) || (row == (recordCount - 1) && SaveALL))
                                     {
                                         List<Table> tables = rchTextBox.Document.EnumerateChildrenOfType<Table>().ToList();
-                                        XamlFormatProvider xamlFormatProvider = new XamlFormatProvider();
 
                                         FileStream fs = null;
 

@@ -235,7 +235,6 @@ namespace PelteZa.Classes
                 // Every size is multiplied by the page count, which is always 1 at this point
                 // because of the early return.
                 double pageHeight = rchTextBox.Document.SectionDefaultPageSize.Height * noOfPages;
-                int numbrOfTables = rchTextBox.Document.EnumerateChildrenOfType<Telerik.Windows.Documents.Model.Table>().Count();
                 //For Header Section Header To Table1 , Table1 To Table2.. Table2 to Table3 , Table3 to Footer , Footer to Page Bottom So
                 int remainingGapSum = rchTextBox.Document.EnumerateChildrenOfType<Section>().ToList()[0].ActualPageMargin.Vertical * noOfPages;
                 remainingGapSum += rchTextBox.Document.EnumerateChildrenOfType<Section>().ToList()[0].FooterBottomMargin * noOfPages;
