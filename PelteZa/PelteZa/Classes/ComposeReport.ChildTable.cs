@@ -775,7 +775,7 @@ namespace PelteZa.Classes
                                     }
                                     // Without SaveALL, grid CSV output stops after 1000 rows (row
                                     // index 999) and the method returns.
-                                    if (row == 999 && !SaveALL)
+                                    if (row == PAGE_SIZE - 1 && !SaveALL)
                                     {
                                         if (isGridFormat)
                                         {
