@@ -284,29 +284,29 @@ namespace PelteZa.Classes
         /// Adds a blank cell value but takes the column value from the list entry at rowNo, which
         /// must be a valid index.
         /// </summary>
-        private void InsertBlankValues(List<Object> cellValues, ref object colVal, int rowNo, List<string> vala)
+        private void InsertBlankValues(List<Object> cellValues, ref object colVal, int rowNo, List<string> rowValues)
         {
             cellValues.Add(" ");
-            colVal = vala[rowNo];
+            colVal = rowValues[rowNo];
         }
 
-        private void InsertListValues(string col1, object value, ReportItemVO vo, MineRo.Login.Language lag, List<Object> cellValues, ref object colVal, int rowNo, List<string> vala)
+        private void InsertListValues(string col1, object value, ReportItemVO vo, MineRo.Login.Language lang, List<Object> cellValues, ref object colVal, int rowNo, List<string> rowValues)
         {
             // Null or empty values skip all formatting and are added exactly as they came in.
             if (value != "" && value != null)
             {
                 // Amount-in-words columns are truncated to an integer before display, formatting
                 // and conversion to words.
-                if (col1.ToString().ToUpper().Contains("AMTINWORDS"))
+                if (col1.ToUpper().Contains("AMTINWORDS"))
                 {
-                    value = vo.GetValueDisplay(lag, Convert.ToInt32(value));
+                    value = vo.GetValueDisplay(lang, Convert.ToInt32(value));
                     value = GetFormatedValue(value);
 
-                    value = Msg.GetAmtInWords(lag, value.ToString());
+                    value = Msg.GetAmtInWords(lang, value.ToString());
                 }
                 else
                 {
-                    value = vo.GetValueDisplay(lag, value);
+                    value = vo.GetValueDisplay(lang, value);
                     value = SetCulture(vo.AD_Reference_ID, value);
                     if (vo.AD_Reference_ID == MineRo.Classes.FieldType.Amount || vo.AD_Reference_ID == MineRo.Classes.FieldType.DateTime
                         || vo.AD_Reference_ID == MineRo.Classes.FieldType.Date || vo.AD_Reference_ID == MineRo.Classes.FieldType.Time || vo.AD_Reference_ID == MineRo.Classes.FieldType.Number || vo.AD_Reference_ID == MineRo.Classes.FieldType.Quantity)
