@@ -26,11 +26,11 @@ namespace PelteZa.Classes
         /// Builds the CSV text for one report table and its nested tables, starting in header mode
         /// with the counter at zero.
         /// </summary>
-        public string GenerateCsv(Telerik.Windows.Documents.Model.Table tables, int rowNo, List<ReportItemVO> itemsVo)
+        public string GenerateCsv(Telerik.Windows.Documents.Model.Table table, int rowNo, List<ReportItemVO> itemsVo)
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             int coun = 0;
-            GenerateCsv(tables, sb, rowNo, coun, itemsVo);
+            GenerateCsv(table, sb, rowNo, coun, itemsVo);
             return sb.ToString();
         }
 
