@@ -432,16 +432,16 @@ namespace PelteZa.Classes
                                         }
                                         (item.Cells.ElementAt(col + 1).Children.ElementAt(0) as Paragraph).Inlines.Add(currentSpan); //currentSpan
                                         (item.Cells.ElementAt(col + 1).Children.ElementAt(0) as Paragraph).Inlines.Add(newSpan); //newSpan
-                                        TableWidthUnit to1 = table.GetGridColumnWidth(item.Cells.ElementAt(col).GridColumnIndex);
-                                        TableWidthUnit to2 = table.GetGridColumnWidth(item.Cells.ElementAt(col + 1).GridColumnIndex);
+                                        TableWidthUnit labelColumnWidth = table.GetGridColumnWidth(item.Cells.ElementAt(col).GridColumnIndex);
+                                        TableWidthUnit nextColumnWidth = table.GetGridColumnWidth(item.Cells.ElementAt(col + 1).GridColumnIndex);
                                         // Column widths change only for grid rows 0 and 1. The
                                         // neighbour column takes the combined fixed width, and the
                                         // label column shrinks to zero percent.
                                         if (item.GridRowIndex <= 1) //Header Rows
                                         {
-                                            if (to1 != null && to2 != null)
+                                            if (labelColumnWidth != null && nextColumnWidth != null)
                                             {
-                                                rchTextBox.ChangeTableGridColumnWidth(table, item.Cells.ElementAt(col + 1).GridColumnIndex, new TableWidthUnit(TableWidthUnitType.Fixed, to1.Value + to2.Value));
+                                                rchTextBox.ChangeTableGridColumnWidth(table, item.Cells.ElementAt(col + 1).GridColumnIndex, new TableWidthUnit(TableWidthUnitType.Fixed, labelColumnWidth.Value + nextColumnWidth.Value));
 
                                             }
                                             rchTextBox.ChangeTableGridColumnWidth(table, item.Cells.ElementAt(col).GridColumnIndex, new TableWidthUnit(TableWidthUnitType.Percent, 0.00));
