@@ -20,14 +20,11 @@ using Telerik.Windows.Documents.FormatProviders.Pdf;
 
 
 using Telerik.Windows.Documents.Layout;
-using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.DocumentStructure;
 
 
 
 using System.Dynamic;
-using Telerik.Windows.Documents.Layout;
-using Telerik.Windows.Documents.DocumentStructure;
 
 
 namespace PelteZa.Classes
