@@ -124,7 +124,7 @@ namespace PelteZa.Classes
 
         protected override DocumentFragment GetResultFragment()
         {
-            int pageCunt = 0;
+            int pageNumber = 0;
             int pages = 0;
             if (this.Document != null)
             {
@@ -134,10 +134,10 @@ namespace PelteZa.Classes
                 hitTestPoint.Y = 500;
                 position.SetPosition(hitTestPoint);
                 SectionLayoutBox currentSectionBox = position.GetCurrentSectionBox();
-                pageCunt = currentSectionBox.PageNumber;
+                pageNumber = currentSectionBox.PageNumber;
                 pages = DocumentStructureCollection.GetChildrenCount(this.Document.DocumentLayoutBox);
             }
-            string str = "Page " + pageCunt + " of " + TotalPages;
+            string str = "Page " + pageNumber + " of " + TotalPages;
             return this.CreateFragmentFromText(str);
         }
 
