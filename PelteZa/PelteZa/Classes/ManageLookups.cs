@@ -100,7 +100,7 @@ namespace PelteZa.Classes
                                 {
                                     strFirstParse = strChild.Substring(strChild.IndexOf("●"));
                                     strFirstParse = strFirstParse.Remove(0, 1);
-                                    ReplaceValueMethod = ValueoBeReplace(strFirstParse);
+                                    ReplaceValueMethod = ValueToBeReplaced(strFirstParse);
                                     // For example, "●Order.Amount(S)●" becomes "●Order.Amount",
                                     // then "Amount" once the text before the dot and the "●" are
                                     // stripped.
@@ -175,7 +175,7 @@ namespace PelteZa.Classes
                             {
                                 strFirstParse = strChild.Substring(strChild.IndexOf("●"));
                                 strFirstParse = strFirstParse.Remove(0, 1);
-                                string ReplaceValueMethod = ValueoBeReplace(strFirstParse);
+                                string ReplaceValueMethod = ValueToBeReplaced(strFirstParse);
                                 strOldCol = strOldCol.Replace("●", "").Trim();
                                 if (strOldCol.Contains("("))
                                 {
@@ -260,7 +260,7 @@ namespace PelteZa.Classes
                     {
                         strFirstParse = strChild.Substring(strChild.IndexOf("●"));
                         strFirstParse = strFirstParse.Remove(0, 1);
-                        string strGetReplaceValue = ValueoBeReplace(strFirstParse);
+                        string strGetReplaceValue = ValueToBeReplaced(strFirstParse);
                         strOldCol = strOldCol.Replace("●", "").Trim();
                         if (strOldCol.Contains("("))
                         {
@@ -332,7 +332,7 @@ namespace PelteZa.Classes
         /// "●Order.Qty●". With no closing "●" the result is a lone "●", and the callers' Replace
         /// then strips every marker.
         /// </summary>
-        private string ValueoBeReplace(string col)
+        private string ValueToBeReplaced(string col)
         {
             if (col.StartsWith("●"))
             {
