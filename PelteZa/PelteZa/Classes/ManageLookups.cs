@@ -95,12 +95,12 @@ namespace PelteZa.Classes
                             // loop.
                             while (strFirstParse.Contains("●" + vo.TableName + "."))
                             {
-                                string ReplaceValueMethod = "";
+                                string strGetReplaceValue = "";
                                 try
                                 {
                                     strFirstParse = strChild.Substring(strChild.IndexOf("●"));
                                     strFirstParse = strFirstParse.Remove(0, 1);
-                                    ReplaceValueMethod = ValueToBeReplaced(strFirstParse);
+                                    strGetReplaceValue = ValueToBeReplaced(strFirstParse);
                                     // For example, "●Order.Amount(S)●" becomes "●Order.Amount",
                                     // then "Amount" once the text before the dot and the "●" are
                                     // stripped.
@@ -125,8 +125,8 @@ namespace PelteZa.Classes
                                         // one that differs only in its "(...)" suffix, overwrites
                                         // the earlier entry under the same key.
                                         dic["●" + vo.TableName + "." + strOldCol + "●"] = lstColValue;
-                                        html = html.Replace(ReplaceValueMethod, "");
-                                        strChild = strChild.Replace(ReplaceValueMethod, "");
+                                        html = html.Replace(strGetReplaceValue, "");
+                                        strChild = strChild.Replace(strGetReplaceValue, "");
                                         strFirstParse = "";
                                         isTableNameFinColName = true;
 
@@ -138,8 +138,8 @@ namespace PelteZa.Classes
                                     // A failed lookup, such as a column missing from the table,
                                     // still removes the marker so the scan moves on. No entry is
                                     // added for it.
-                                    html = html.Replace(ReplaceValueMethod, "");
-                                    strChild = strChild.Replace(ReplaceValueMethod, "");
+                                    html = html.Replace(strGetReplaceValue, "");
+                                    strChild = strChild.Replace(strGetReplaceValue, "");
                                     strFirstParse = "";
                                 }
 
@@ -175,7 +175,7 @@ namespace PelteZa.Classes
                             {
                                 strFirstParse = strChild.Substring(strChild.IndexOf("●"));
                                 strFirstParse = strFirstParse.Remove(0, 1);
-                                string ReplaceValueMethod = ValueToBeReplaced(strFirstParse);
+                                string strGetReplaceValue = ValueToBeReplaced(strFirstParse);
                                 strOldCol = strOldCol.Replace("●", "").Trim();
                                 if (strOldCol.Contains("("))
                                 {
@@ -222,8 +222,8 @@ namespace PelteZa.Classes
                                         dic["●" + vo.TableName + "." + strOldCol + "●"] = lstColValue;
                                     }
                                     catch { }
-                                    html = html.Replace(ReplaceValueMethod, "");
-                                    strChild = strChild.Replace(ReplaceValueMethod, "");
+                                    html = html.Replace(strGetReplaceValue, "");
+                                    strChild = strChild.Replace(strGetReplaceValue, "");
                                     isTableNameFinGrid = true;
                                     strFirstParse = "";
 
