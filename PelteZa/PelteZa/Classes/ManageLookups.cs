@@ -90,7 +90,7 @@ namespace PelteZa.Classes
 
                             string strOldCol = strFirstParse;
 
-                            bool isTableNameFinColName = false;
+                            bool isTableNameIsFound = false;
                             // Clearing strFirstParse once a marker is handled ends this inner
                             // loop.
                             while (strFirstParse.Contains("●" + vo.TableName + "."))
@@ -128,7 +128,7 @@ namespace PelteZa.Classes
                                         html = html.Replace(strGetReplaceValue, "");
                                         strChild = strChild.Replace(strGetReplaceValue, "");
                                         strFirstParse = "";
-                                        isTableNameFinColName = true;
+                                        isTableNameIsFound = true;
 
 
                                     }
@@ -145,7 +145,7 @@ namespace PelteZa.Classes
 
 
                             }
-                            if (!isTableNameFinColName)
+                            if (!isTableNameIsFound)
                             {
                                 ReplaceValueIfNottable(strFirstParse, ref strChild);
                                 strFirstParse = "";
@@ -169,7 +169,7 @@ namespace PelteZa.Classes
                             //stripingColumnnames
                             strFirstParse = GetFullColumnName(strFirstParse, radRichTextBoxAhed);
                             string strOldCol = strFirstParse;
-                            bool isTableNameFinGrid = false;
+                            bool isTableNameIsFound = false;
 
                             while (strFirstParse.Contains("●" + vo.TableName + "."))
                             {
@@ -224,7 +224,7 @@ namespace PelteZa.Classes
                                     catch { }
                                     html = html.Replace(strGetReplaceValue, "");
                                     strChild = strChild.Replace(strGetReplaceValue, "");
-                                    isTableNameFinGrid = true;
+                                    isTableNameIsFound = true;
                                     strFirstParse = "";
 
                                 }
@@ -232,7 +232,7 @@ namespace PelteZa.Classes
 
 
                             }
-                            if (!isTableNameFinGrid)
+                            if (!isTableNameIsFound)
                             {
                                 ReplaceValueIfNottable(strFirstParse, ref strChild);
                                 strFirstParse = "";
