@@ -270,7 +270,7 @@ namespace PelteZa.Classes
                         // characters. The span is expected to close with one character after the
                         // key plus ")".
                         String strmsg = listspans[j].Text.Substring((listspans[j].Text.IndexOf("(") + 1));
-                        strmsg = strmsg.ToString().Substring(0, (strmsg.Length - 2));
+                        strmsg = strmsg.Substring(0, strmsg.Length - 2);
                         // An empty key leaves strmsg empty, so the marker below is replaced by
                         // nothing.
                         if (strmsg.Length > 0)
