@@ -250,17 +250,17 @@ namespace PelteZa.Classes
         /*	*
          *  This Function is used for Setting MSG Entries for the Reports Dependet on Lang
          */
-        void SetMsgEntry(RadDocument rchTextBox, ref string strColName)
+        void SetMsgEntry(RadDocument document, ref string strColName)
         {
             // detect for the MSG Functions  - in the Document
             XamlFormatProvider xamlformat = new XamlFormatProvider();
-            String xaml = xamlformat.Export(rchTextBox);
+            String xaml = xamlformat.Export(document);
             // Exporting to XAML gives one case-insensitive test for the whole document, so spans
             // are walked only when a GETMSG( call exists.
             if (xaml.ToUpper().Contains("GETMSG("))
             {
 
-                List<Span> listspans = rchTextBox.EnumerateChildrenOfType<Span>().ToList();
+                List<Span> listspans = document.EnumerateChildrenOfType<Span>().ToList();
 
                 for (int j = 0; j < listspans.Count; j++)
                 {
