@@ -311,14 +311,14 @@ namespace PelteZa.Classes
                 String xaml = xamlformat.Export(rchTextBox.Document);
 
                 String d = null;
-                String q = ctx.GetContext("#AD_Language");
+                String culture = ctx.GetContext("#AD_Language");
 
                 // Context languages use "_", but culture names use "-", e.g. "ar_IQ" becomes
                 // "ar-IQ".
-                q = q.Replace("_", "-");
+                culture = culture.Replace("_", "-");
                 if (!string.IsNullOrEmpty(ctx.GetContext("Report_Lang")))
                 {
-                    q = ctx.GetContext("Report_Lang").Replace("_", "-");
+                    culture = ctx.GetContext("Report_Lang").Replace("_", "-");
                 }
 
                 DateTime todayValue;
@@ -330,7 +330,7 @@ namespace PelteZa.Classes
 
                 // ar-IQ gets a fixed year-first pattern; other languages use the current culture's
                 // default format.
-                if (q == "ar-IQ")
+                if (culture == "ar-IQ")
                 {
                     d = todayValue.ToString("yyyy/MM/dd HH:mm:ss ");
                 }
@@ -345,7 +345,7 @@ namespace PelteZa.Classes
                 {
                     d = NativeDigitConverter.ConvertToNativeNumerals(d);
                 }
-                d = SetDateFlowDirection(d, q);
+                d = SetDateFlowDirection(d, culture);
 
                 // All three tokens are replaced in the exported XAML text, and strColName loses
                 // them so later marker handling does not see them.
@@ -353,7 +353,7 @@ namespace PelteZa.Classes
                 strColName = strColName.Replace("NOW()", "");
 
 
-                if (q == "ar-IQ")
+                if (culture == "ar-IQ")
                 {
                     d = todayValue.ToString("HH:mm:ss ");
                 }
@@ -366,12 +366,12 @@ namespace PelteZa.Classes
                 {
                     d = NativeDigitConverter.ConvertToNativeNumerals(d);
                 }
-                d = SetDateFlowDirection(d, q);
+                d = SetDateFlowDirection(d, culture);
 
                 xaml = xaml.Replace("TIME()", d);
                 strColName = strColName.Replace("TIME()", "");
 
-                if (q == "ar-IQ")
+                if (culture == "ar-IQ")
                 {
                     d = todayValue.ToString("yyyy/MM/dd ");
                 }
@@ -384,7 +384,7 @@ namespace PelteZa.Classes
                 {
                     d = NativeDigitConverter.ConvertToNativeNumerals(d);
                 }
-                d = SetDateFlowDirection(d, q);
+                d = SetDateFlowDirection(d, culture);
 
 
                 xaml = xaml.Replace("TODAY()", d);
@@ -555,12 +555,12 @@ namespace PelteZa.Classes
                             // offset; with no offset it is shown unchanged.
                             todayValue = todayValue.AddMinutes(-(Int32.Parse(offset)));
                         }
-                        String q = ctx.GetContext("#AD_Language").Replace("_", "-");
+                        String culture = ctx.GetContext("#AD_Language").Replace("_", "-");
                         if (!string.IsNullOrEmpty(ctx.GetContext("Report_Lang")))
                         {
-                            q = ctx.GetContext("Report_Lang").Replace("_", "-");
+                            culture = ctx.GetContext("Report_Lang").Replace("_", "-");
                         }
-                        if (q == "ar-IQ")
+                        if (culture == "ar-IQ")
                         {
                             value = todayValue.ToString("yyyy/MM/dd HH:mm:ss ");
                         }
@@ -584,12 +584,12 @@ namespace PelteZa.Classes
                     {
                         dt = Convert.ToDateTime(value);
                         DateTime todayValue = dt.Value;
-                        String q = ctx.GetContext("#AD_Language").Replace("_", "-");
+                        String culture = ctx.GetContext("#AD_Language").Replace("_", "-");
                         if (!string.IsNullOrEmpty(ctx.GetContext("Report_Lang")))
                         {
-                            q = ctx.GetContext("Report_Lang").Replace("_", "-");
+                            culture = ctx.GetContext("Report_Lang").Replace("_", "-");
                         }
-                        if (q == "ar-IQ")
+                        if (culture == "ar-IQ")
                         {
                             value = todayValue.ToString("yyyy/MM/dd");
                         }
@@ -621,10 +621,10 @@ namespace PelteZa.Classes
                                 todayValue = todayValue.AddMinutes(-(Int32.Parse(offset)));
                             }
                             value = todayValue.ToString("T");
-                            String q = ctx.GetContext("#AD_Language").Replace("_", "-");
+                            String culture = ctx.GetContext("#AD_Language").Replace("_", "-");
                             if (!string.IsNullOrEmpty(ctx.GetContext("Report_Lang")))
                             {
-                                q = ctx.GetContext("Report_Lang").Replace("_", "-");
+                                culture = ctx.GetContext("Report_Lang").Replace("_", "-");
                             }
                         }
                         return value;
@@ -753,11 +753,11 @@ namespace PelteZa.Classes
             table.HorizontalAlignment = Telerik.Windows.Documents.Layout.RadHorizontalAlignment.Center;
 
             // For Iraq Date Time Zone Setting
-            String q = ctx.GetContext("#AD_Language");
-            q = q.Replace("_", "-");
+            String culture = ctx.GetContext("#AD_Language");
+            culture = culture.Replace("_", "-");
             if (!string.IsNullOrEmpty(ctx.GetContext("Report_Lang")))
             {
-                q = ctx.GetContext("Report_Lang").Replace("_", "-");
+                culture = ctx.GetContext("Report_Lang").Replace("_", "-");
             }
             
             for (int i = 0; i < query.GetRestrictionCount(); i++)
@@ -787,7 +787,7 @@ namespace PelteZa.Classes
                     }
                     // For ar-IQ, date values are set right to left so they read in the expected
                     // order.
-                    if (isValueDate && q == "ar-IQ")
+                    if (isValueDate && culture == "ar-IQ")
                     {
                         span.FlowDirection = System.Windows.FlowDirection.RightToLeft;
                     }
@@ -818,7 +818,7 @@ namespace PelteZa.Classes
                     else {
                         span.Text = textval;
                     }
-                    if (isValueDate && q == "ar-IQ")
+                    if (isValueDate && culture == "ar-IQ")
                     {
                         span.FlowDirection = System.Windows.FlowDirection.RightToLeft;
                     }
