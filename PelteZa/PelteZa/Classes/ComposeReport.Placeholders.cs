@@ -548,12 +548,12 @@ namespace PelteZa.Classes
                     try
                     {
                         dt = Convert.ToDateTime(value);
-                        DateTime todayValue = dt.Value;
+                        DateTime dateValue = dt.Value;
                         string offset = ctx.GetContext("#TimezoneOffset");
                         if (!string.IsNullOrEmpty(offset)){
                             // The stored time is shifted into the user's zone by the minute
                             // offset; with no offset it is shown unchanged.
-                            todayValue = todayValue.AddMinutes(-(Int32.Parse(offset)));
+                            dateValue = dateValue.AddMinutes(-(Int32.Parse(offset)));
                         }
                         String culture = ctx.GetContext("#AD_Language").Replace("_", "-");
                         if (!string.IsNullOrEmpty(ctx.GetContext("Report_Lang")))
@@ -562,11 +562,11 @@ namespace PelteZa.Classes
                         }
                         if (culture == "ar-IQ")
                         {
-                            value = todayValue.ToString("yyyy/MM/dd HH:mm:ss ");
+                            value = dateValue.ToString("yyyy/MM/dd HH:mm:ss ");
                         }
                         else
                         {
-                            value = todayValue.ToString("G");
+                            value = dateValue.ToString("G");
                         }
                         return value;
                     }
@@ -583,7 +583,7 @@ namespace PelteZa.Classes
                     try
                     {
                         dt = Convert.ToDateTime(value);
-                        DateTime todayValue = dt.Value;
+                        DateTime dateValue = dt.Value;
                         String culture = ctx.GetContext("#AD_Language").Replace("_", "-");
                         if (!string.IsNullOrEmpty(ctx.GetContext("Report_Lang")))
                         {
@@ -591,11 +591,11 @@ namespace PelteZa.Classes
                         }
                         if (culture == "ar-IQ")
                         {
-                            value = todayValue.ToString("yyyy/MM/dd");
+                            value = dateValue.ToString("yyyy/MM/dd");
                         }
                         else
                         {
-                            value = todayValue.ToString("d");
+                            value = dateValue.ToString("d");
                         }
                         return value;
                     }
@@ -615,12 +615,12 @@ namespace PelteZa.Classes
                         if (value.ToString().Length > 10)
                         {
                             dt = Convert.ToDateTime(value);
-                            DateTime todayValue = dt.Value;
+                            DateTime dateValue = dt.Value;
                             string offset = ctx.GetContext("#TimezoneOffset");
                             if (!string.IsNullOrEmpty(offset)){
-                                todayValue = todayValue.AddMinutes(-(Int32.Parse(offset)));
+                                dateValue = dateValue.AddMinutes(-(Int32.Parse(offset)));
                             }
-                            value = todayValue.ToString("T");
+                            value = dateValue.ToString("T");
                             String culture = ctx.GetContext("#AD_Language").Replace("_", "-");
                             if (!string.IsNullOrEmpty(ctx.GetContext("Report_Lang")))
                             {
