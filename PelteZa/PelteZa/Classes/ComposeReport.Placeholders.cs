@@ -648,8 +648,8 @@ namespace PelteZa.Classes
                 if (double.TryParse(value.ToString(), out isValidNumber)){
                     // Byte 2 of the decimal's flags word is its scale, so 12.50m gives 2 and is
                     // shown with format "n2".
-                    Int32 DecimalValue = BitConverter.GetBytes(decimal.GetBits(Convert.ToDecimal(value))[3])[2];
-                    return Convert.ToDecimal(DisplayType.GetNumberFormat(AD_Reference_ID).GetFormatedValue(value.ToString())).ToString("n" + DecimalValue);
+                    Int32 decimalPlaces = BitConverter.GetBytes(decimal.GetBits(Convert.ToDecimal(value))[3])[2];
+                    return Convert.ToDecimal(DisplayType.GetNumberFormat(AD_Reference_ID).GetFormatedValue(value.ToString())).ToString("n" + decimalPlaces);
                 }
                 else {
                     return value;
