@@ -72,7 +72,7 @@ namespace PelteZa.Classes
                     itemName.Clear();
                     itemName.Append(colNames.ToString().Substring(colNames.ToString().IndexOf("●")));
                     itemName = itemName.Remove(0, 1);
-                    string colmName = ValueoBeReplace(itemName.ToString());
+                    string colmName = ValueToBeReplaced(itemName.ToString());
                     fullColumnName.Clear();
                     fullColumnName.Append(itemName.ToString());
                     itemName.Clear();

@@ -61,7 +61,7 @@ namespace PelteZa.Classes
                 sbCol1 = sbCol1.Remove(0, 1);
 
                 string strScript = "";
-                strScript = ValueoBeReplace(sbCol1.ToString());
+                strScript = ValueToBeReplaced(sbCol1.ToString());
 
                 StringBuilder sbColTemp = new StringBuilder(GetFullColumnName(sbCol1.ToString(), rchTextBox, sbCol.ToString()));
 
@@ -138,7 +138,7 @@ namespace PelteZa.Classes
                                             sbRplsstr.Remove(0, sbRplsstr.ToString().IndexOf("●") + 1);
                                             sbRplsstr.Remove(sbRplsstr.ToString().IndexOf("●"), sbRplsstr.Length - sbRplsstr.ToString().IndexOf("●"));
                                             sbRplsstr = new StringBuilder("●" + sbRplsstr.ToString() + "●");
-                                            strScript = ValueoBeReplace(sbRplsstr.ToString());
+                                            strScript = ValueToBeReplaced(sbRplsstr.ToString());
 
                                             string col1 = sbRplsstr.ToString().Replace("●", "");
                                             // The item name is the part after the first '.',

@@ -100,7 +100,7 @@ namespace PelteZa.Classes
                                     // empty, and the header is still built.
                                     strheadtext = strheadtext.Remove(0, strheadtext.IndexOf("●") + 1);
                                     // Gives the strHeadText to Replace
-                                    ValuetoReplace = ValueoBeReplace(strheadtext);
+                                    ValuetoReplace = ValueToBeReplaced(strheadtext);
                                 }
                                 catch
                                 {

@@ -286,7 +286,7 @@ namespace PelteZa.Classes
         /// Returns the leading marker-delimited token of col, e.g. "●Qty● x" gives "●Qty●"; col
         /// must contain a closing marker.
         /// </summary>
-        private string ValueoBeReplace(string col)
+        private string ValueToBeReplaced(string col)
         {
             if (col.StartsWith("●"))
             {
