@@ -20,9 +20,6 @@ namespace RALBEVIO.Controllers
         static ReportsController()
         {
             //http://docs.telerik.com/reporting/walkthrough-configuring-report-viewer-backend-services
-            var currentDirectory = System.Web.HttpContext.Current.Server.MapPath("~/");
-
-            var reportsPath = System.IO.Path.Combine(currentDirectory, @"Reports"); //list all report stored in this folder
             ReportsController.configurationInstance = new ReportServiceConfiguration
             {
                 HostAppId = "Html5App",

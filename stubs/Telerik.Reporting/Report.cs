@@ -75,8 +75,4 @@ namespace Telerik.Reporting
     {
         public IReportDocument ReportDocument { get; set; }
     }
-
-    public class TypeReportSource : ReportSource
-    {
-    }
 }

@@ -1,17 +1,13 @@
 // Stand-in for the Telerik Reporting report service, which is not available here: its configuration, the report
-// resolvers (report id -> ReportSource) and the Web API controller base whose one action, GET Document/{id},
+// resolver interface (report id -> ReportSource) and the Web API controller base whose one action, GET Document/{id},
 // resolves the id through the configured ReportResolver and answers the report rendered as PDF.
-using System;
 using System.Collections;
-using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Web.Http;
-using System.Xml;
 using Telerik.Reporting.Processing;
 using Telerik.Reporting.Services.Engine;
-using Telerik.Reporting.XmlSerialization;
 
 namespace Telerik.Reporting.Services.Engine
 {
@@ -45,50 +41,6 @@ namespace Telerik.Reporting.Services
 
 namespace Telerik.Reporting.Services.WebApi
 {
-    /// <summary>
-    /// Resolves a report id as the name of a report definition file in a folder, else through the fallback resolver.
-    /// </summary>
-    public class ReportFileResolver : IReportResolver
-    {
-        private readonly string path;
-        private IReportResolver fallback;
-
-        public ReportFileResolver(string path)
-        {
-            this.path = path;
-        }
-
-        public IReportResolver AddFallbackResolver(IReportResolver resolver)
-        {
-            fallback = resolver;
-            return this;
-        }
-
-        public ReportSource Resolve(string report)
-        {
-            string file = Path.Combine(path, report);
-            if (!File.Exists(file))
-            {
-                return fallback != null ? fallback.Resolve(report) : null;
-            }
-            using (XmlReader reader = XmlReader.Create(file))
-            {
-                return (Report)new ReportXmlSerializer().Deserialize(reader);
-            }
-        }
-    }
-
-    /// <summary>
-    /// Resolves a report id as the assembly-qualified name of a Report class.
-    /// </summary>
-    public class ReportTypeResolver : IReportResolver
-    {
-        public ReportSource Resolve(string report)
-        {
-            return (Report)Activator.CreateInstance(Type.GetType(report, true));
-        }
-    }
-
     public abstract class ReportsControllerBase : ApiController
     {
         public ReportServiceConfiguration ReportServiceConfiguration { get; set; }
