@@ -164,14 +164,14 @@ namespace PelteZa.Classes
                 else
                 {
                     // if key doesnt already exists 
-                    Dictionary<string, PrintDataFunction> d2 = new Dictionary<string, PrintDataFunction>();
+                    Dictionary<string, PrintDataFunction> dctColValues = new Dictionary<string, PrintDataFunction>();
 
                     PrintDataFunction printData = new PrintDataFunction();
                     printData.IsSumCalculated = true;
                     printData.Sum = decimal.Round(Convert.ToDecimal(Value), 3);
                     printData.SumOfSquares += decimal.Round((Convert.ToDecimal(Value) * Convert.ToDecimal(Value)), 3);
-                    d2[columnName] = printData;
-                    dctGroups[allGroupColumns[i]] = d2;
+                    dctColValues[columnName] = printData;
+                    dctGroups[allGroupColumns[i]] = dctColValues;
                 }
             }
         }
@@ -234,14 +234,14 @@ namespace PelteZa.Classes
                 else
                 {
                     // if key doesnt already exists 
-                    Dictionary<string, PrintDataFunction> d2 = new Dictionary<string, PrintDataFunction>();
+                    Dictionary<string, PrintDataFunction> dctColValues = new Dictionary<string, PrintDataFunction>();
 
                     PrintDataFunction printData = new PrintDataFunction();
                     printData.IsMinCalculated = true;
                     printData.Min = decimal.Round(Convert.ToDecimal(Value), 3);
 
-                    d2[columnName] = printData;
-                    dctGroups[allGroupColumns[i]] = d2;
+                    dctColValues[columnName] = printData;
+                    dctGroups[allGroupColumns[i]] = dctColValues;
                 }
             }
 
@@ -299,14 +299,14 @@ namespace PelteZa.Classes
                 else
                 {
                     // if key doesnt already exists 
-                    Dictionary<string, PrintDataFunction> d2 = new Dictionary<string, PrintDataFunction>();
+                    Dictionary<string, PrintDataFunction> dctColValues = new Dictionary<string, PrintDataFunction>();
 
                     PrintDataFunction printData = new PrintDataFunction();
                     printData.IsMaxCalculated = true;
                     printData.Max = decimal.Round(Convert.ToDecimal(Value), 3);
 
-                    d2[columnName] = printData;
-                    dctGroups[allGroupColumns[i]] = d2;
+                    dctColValues[columnName] = printData;
+                    dctGroups[allGroupColumns[i]] = dctColValues;
                 }
             }
 
@@ -378,7 +378,7 @@ namespace PelteZa.Classes
                 else
                 {
                     // if key doesnt already exists 
-                    Dictionary<string, PrintDataFunction> d2 = new Dictionary<string, PrintDataFunction>();
+                    Dictionary<string, PrintDataFunction> dctColValues = new Dictionary<string, PrintDataFunction>();
                     PrintDataFunction printData = new PrintDataFunction();
                     printData.IsMeanCalculated = true;
 
@@ -391,8 +391,8 @@ namespace PelteZa.Classes
 
                     decimal avg = printData.ListMean.Average(val => val);
                     printData.Mean = Convert.ToDecimal(avg.ToString("N", CultureInfo.CurrentCulture.NumberFormat));
-                    d2[columnName] = printData;
-                    dctGroups[allGroupColumns[i]] = d2;
+                    dctColValues[columnName] = printData;
+                    dctGroups[allGroupColumns[i]] = dctColValues;
                 }
             }
         }
@@ -445,14 +445,14 @@ namespace PelteZa.Classes
                 else
                 {
                     // if key doesnt already exists 
-                    Dictionary<string, PrintDataFunction> d2 = new Dictionary<string, PrintDataFunction>();
+                    Dictionary<string, PrintDataFunction> dctColValues = new Dictionary<string, PrintDataFunction>();
 
                     PrintDataFunction printData = new PrintDataFunction();
                     printData.isCountCalculated = true;
                     printData.Count = 1;
 
-                    d2[columnName] = printData;
-                    dctGroups[allGroupColumns[i]] = d2;
+                    dctColValues[columnName] = printData;
+                    dctGroups[allGroupColumns[i]] = dctColValues;
                 }
             }
 
