@@ -644,8 +644,8 @@ namespace PelteZa.Classes
             else if (FieldType.Amount == AD_Reference_ID || FieldType.CostPrice == AD_Reference_ID || FieldType.Quantity == AD_Reference_ID
                     || FieldType.Number == AD_Reference_ID)
             {
-                double isValidNumber = 0;
-                if (double.TryParse(value.ToString(), out isValidNumber)){
+                double number = 0;
+                if (double.TryParse(value.ToString(), out number)){
                     // Byte 2 of the decimal's flags word is its scale, so 12.50m gives 2 and is
                     // shown with format "n2".
                     Int32 decimalPlaces = BitConverter.GetBytes(decimal.GetBits(Convert.ToDecimal(value))[3])[2];
@@ -656,8 +656,8 @@ namespace PelteZa.Classes
                 }
             }
             else{               
-                double isValidNumber = 0;
-                if (double.TryParse(value.ToString(), out isValidNumber)){
+                double number = 0;
+                if (double.TryParse(value.ToString(), out number)){
                     // Other numeric types are shown as grouped integers, e.g. 1234.6 becomes
                     // "1,235" in an invariant-style culture.
                     return Convert.ToDecimal(DisplayType.GetNumberFormat(AD_Reference_ID).GetFormatedValue(value.ToString())).ToString("n0");
