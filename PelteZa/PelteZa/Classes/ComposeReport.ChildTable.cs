@@ -103,7 +103,6 @@ namespace PelteZa.Classes
                     List<FontWeight> fontWeight = null;
                     bool isOrderByAvailable = false;
                     Dictionary<string, object> ordByOldValues = null;
-                    Dictionary<string, object> ordByNewValues = null;
                     List<string> columnOrderBy = null;
                     List<int> headerCols = null;
                     List<RadTextAlignment> textAlignment = null;
@@ -190,11 +189,6 @@ namespace PelteZa.Classes
                                         ordByOldValues = new Dictionary<string, object>();
                                     else
                                         ordByOldValues.Clear();
-
-                                    if (ordByNewValues == null)
-                                        ordByNewValues = new Dictionary<string, object>();
-                                    else
-                                        ordByNewValues.Clear();
 
                                     if (columnOrderBy == null)
                                         columnOrderBy = new List<string>();
@@ -305,7 +299,7 @@ namespace PelteZa.Classes
                                                     {
                                                         if (ds.Tables[0].Rows.Count > 0)
                                                         {
-                                                            List<int> colNumber = new List<int>();
+                                                            List<int> brokenGroupSortNos = new List<int>();
                                                             columnOrderBy.Clear();
                                                             // Each grouping column in ds is checked for a value
                                                             // change between this row and the next. A change, or
@@ -331,15 +325,15 @@ namespace PelteZa.Classes
                                                                 columnOrderBy.Add(groupcName);
 
                                                                 // Once an earlier grouping level has been recorded
-                                                                // in colNumber, any level with a higher positive
+                                                                // in brokenGroupSortNos, any level with a higher positive
                                                                 // SortNo is treated as broken too. This way an outer
                                                                 // group break also closes every inner group.
-                                                                if (colNumber.Count > 0)
+                                                                if (brokenGroupSortNos.Count > 0)
                                                                 {
                                                                     bool closedByOuterGroup = false;
-                                                                    for (int p = 0; p < colNumber.Count; p++)
+                                                                    for (int p = 0; p < brokenGroupSortNos.Count; p++)
                                                                     {
-                                                                        if (colNumber[p] < currentVo.SortNo && currentVo.SortNo > 0)
+                                                                        if (brokenGroupSortNos[p] < currentVo.SortNo && currentVo.SortNo > 0)
                                                                         {
                                                                             closedByOuterGroup = true;
                                                                             isOrderByAvailable = true;
@@ -353,7 +347,7 @@ namespace PelteZa.Classes
                                                                             }
                                                                             if (currentVo.IsOrderBy.Equals("Y"))
                                                                             {
-                                                                                colNumber.Add(currentVo.SortNo);
+                                                                                brokenGroupSortNos.Add(currentVo.SortNo);
                                                                             }
 
                                                                         }
@@ -375,7 +369,7 @@ namespace PelteZa.Classes
                                                                                 }
                                                                                 if (currentVo.IsOrderBy.Equals("Y"))
                                                                                 {
-                                                                                    colNumber.Add(currentVo.SortNo);
+                                                                                    brokenGroupSortNos.Add(currentVo.SortNo);
                                                                                 }
                                                                             }
                                                                             else if (orderColumns[row + 1] == null ||
@@ -392,7 +386,7 @@ namespace PelteZa.Classes
                                                                                 }
                                                                                 if (currentVo.IsOrderBy.Equals("Y"))
                                                                                 {
-                                                                                    colNumber.Add(currentVo.SortNo);
+                                                                                    brokenGroupSortNos.Add(currentVo.SortNo);
                                                                                 }
                                                                             }
                                                                         }
@@ -415,7 +409,7 @@ namespace PelteZa.Classes
                                                                             }
                                                                             if (currentVo.IsOrderBy.Equals("Y"))
                                                                             {
-                                                                                colNumber.Add(currentVo.SortNo);
+                                                                                brokenGroupSortNos.Add(currentVo.SortNo);
                                                                             }
                                                                         }
                                                                         else if (orderColumns[row + 1] == null ||
@@ -432,7 +426,7 @@ namespace PelteZa.Classes
                                                                             }
                                                                             if (currentVo.IsOrderBy.Equals("Y"))
                                                                             {
-                                                                                colNumber.Add(currentVo.SortNo);
+                                                                                brokenGroupSortNos.Add(currentVo.SortNo);
                                                                             }
                                                                         }
                                                                     }
@@ -491,24 +485,24 @@ namespace PelteZa.Classes
 
                                                     if ((columnName.ToString().Trim().Contains(CurTable.TableName.Trim() + ".")))
                                                     {
-                                                        string colValue = string.Empty;
+                                                        string valueKey = string.Empty;
                                                         // A placeholder with arguments such as ●T.Col(...)●
                                                         // is looked up in resValues by the part before "(",
                                                         // closed again with ●.
                                                         if (columnName.ToString().Contains("("))
                                                         {
-                                                            colValue = columnName.ToString().Substring(0, columnName.ToString().IndexOf("("));
-                                                            colValue += "●";
+                                                            valueKey = columnName.ToString().Substring(0, columnName.ToString().IndexOf("("));
+                                                            valueKey += "●";
                                                         }
                                                         else
                                                         {
-                                                            colValue = columnName.ToString();
+                                                            valueKey = columnName.ToString();
                                                         }
                                                         bool isDynamicColm = true;
                                                         // The indexer throws when the key is missing. The
                                                         // outer catch then logs the error and writes a blank
                                                         // cell at col - 1.
-                                                        List<string> rowValues = resValues[colValue.Trim()];
+                                                        List<string> rowValues = resValues[valueKey.Trim()];
 
                                                         // The report language comes from the Report_Lang
                                                         // context value when it is set, and otherwise from
