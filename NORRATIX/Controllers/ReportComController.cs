@@ -92,7 +92,7 @@ namespace NORRATIX.Controllers
             catch { }
             System.Threading.Thread.CurrentThread.CurrentCulture = ci;
             System.Threading.Thread.CurrentThread.CurrentUICulture = uci;
-            ((Ctx)Env.GetContext()).Clear();
+            Env.GetContext().Clear();
 
             // reportData stays null when construction or GetReportData threw, hence the guard.
             return Json(JsonConvert.SerializeObject(reportData != null ? reportData.FilePath : null));
